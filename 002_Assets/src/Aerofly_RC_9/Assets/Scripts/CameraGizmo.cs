@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class CameraGizmo : MonoBehaviour
+{
+	public virtual void OnDrawGizmos()
+	{
+		Gizmos.DrawIcon(this.transform.position, "CameraEditorGizmo.psd", true);
+	}
+	public virtual void Main()
+	{
+	}
+}

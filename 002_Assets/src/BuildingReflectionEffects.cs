@@ -1,0 +1,59 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class BuildingReflectionEffects : MonoBehaviour
+{
+    public BuildingReflectionEffects() {}
+    public Cubemap defaultReflectionMapToUse;
+
+    public Color reflectionColor = new Color(0.240f, 0.240f, 0.240f, 1.0f);
+
+    public Material[] materials;
+    public float updateRate = 2.0f;
+    public bool grabReflectionProbeTextureAsCubeMap = true;
+    public Texture probeTexture;
+    public bool probeUpdated;
+
+    public virtual void Start()
+    {
+        UnityScript.Lang.Array listMatTemp = new UnityScript.Lang.Array();
+        listMatTemp.Clear();
+        Component[] meshRends = (gameObject.GetComponentsInChildren(typeof(MeshRenderer)) as Component[]);
+        if ((!ReferenceEquals(meshRends, null)) && (Extensions.get_length((System.Array) meshRends) > 0))
+        {
+            Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("SETUP MESH RENDERERS: Found ", Extensions.get_length((System.Array) meshRends)));
+            int i = 0;
+            Component[] tempArray = meshRends;
+            for (int tempEnd = ((System.Array)tempArray).Length; i < tempEnd; i++)
+                if ((MeshRenderer)tempArray[i]!=null &&((MeshRenderer)tempArray[i]).material!=null && ((MeshRenderer)tempArray[i]).material.mainTexture != null)
+                    {
+                        ((MeshRenderer)tempArray[i]).material.shader = Shader.Find("Legacy Shaders/Reflective/Diffuse");
+                        ((MeshRenderer)tempArray[i]).material.SetTexture("_Cube", defaultReflectionMapToUse);
+                        ((MeshRenderer)tempArray[i]).material.SetColor("_ReflectColor", new Color(0.120f, 0.120f, 0.120f, 1.0f));
+                        listMatTemp.Add(((MeshRenderer)tempArray[i]).material);
+                    }
+        }
+        materials = listMatTemp.ToBuiltin(typeof(Material)) as Material[];
+        Resources.UnloadUnusedAssets();
+        InvokeRepeating("UpdateAmbientLightAndProbes", 0.0f, updateRate);
+    }
+
+    public virtual void UpdateAmbientLightAndProbes()
+    {
+        if (grabReflectionProbeTextureAsCubeMap && (BakeReflectionProbe.com != null) && (BakeReflectionProbe.com.probe != null) && (BakeReflectionProbe.com.probe.texture != null) && (BakeReflectionProbe.com.probe.texture != probeTexture)) {
+            probeTexture = BakeReflectionProbe.com.probe.texture;
+            probeUpdated = true;
+        }
+        Material[] tempArray = materials;
+        int j = 0;
+        for(int tempEnd = ((System.Array)tempArray).Length; j < tempEnd; j++)
+            if ((Material)tempArray[j]!=null)
+            {
+                ((Material)tempArray[j]).color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);
+                if (grabReflectionProbeTextureAsCubeMap && probeUpdated && (probeTexture != null))
+                    ((Material)tempArray[j]).SetTexture("_Cube", probeTexture);
+            }
+    }
+}

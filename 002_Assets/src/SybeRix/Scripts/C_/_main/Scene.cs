@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Scene : MonoBehaviour
+{
+	[NonSerialized]
+	public static Scene com;
+	
+	public Scene()
+	{
+	}
+	
+	public virtual void Awake()
+	{
+		com = this;
+	}
+	
+	public virtual void Main()
+	{
+	}
+}

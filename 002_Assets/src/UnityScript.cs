@@ -1,0 +1,61 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+using Boo.Lang;
+
+[Serializable]
+public class FlightUnlimitedInspectorTools : MonoBehaviour
+{
+    public FlightUnlimitedInspectorTools() {}
+    public bool displayTwoRows = true;
+}
+
+
+[Serializable]
+public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
+{
+    public FlightUnlimitedPlaneSizeTools() {}
+    [NonSerialized]
+    public static FlightUnlimitedPlaneSizeTools com;
+    public Bounds newBounds = new Bounds();
+    public Vector3 boundsForwadPoint = Vector3.zero;
+    public Vector3 bottomCenter = Vector3.zero;
+    public Vector3 offset = Vector3.zero;
+
+    public virtual void Awake()
+    {
+        com = this;
+        CalculateBoundsAndOffsets();
+    }
+
+    public virtual void OnLevelWasLoaded()
+    {
+        CalculateBoundsAndOffsets();
+    }
+
+    public virtual void CalculateBoundsAndOffsets()
+    {
+        bool targetValue = true;
+        Vector3 localPos = transform.position;
+        Quaternion localRot = transform.rotation;
+        transform.position = Vector3.zero;
+        transform.rotation = Quaternion.identity;
+        Component[] meshFilters = gameObject.GetComponentsInChildren(typeof(Renderer));
+        if (Extensions.get_length((System.Array) meshFilters) == 0)
+            return;
+        newBounds = new Bounds();
+        {
+            Component[] tempArray = meshFilters;
+            int j = 0;
+            for(int tempEnd = ((System.Array)tempArray).Length; j < tempEnd; j++)
+                if (((Renderer)tempArray[j]) != GetComponent<Renderer>() && gameObject.activeSelf == targetValue)
+                    if(((Renderer)tempArray[j]).gameObject.layer == 8 || ((Renderer)tempArray[j]).gameObject.layer == 13)
+                        newBounds.Encapsulate(((Renderer)tempArray[j]).bounds);
+        }
+        boundsForwadPoint = (newBounds.center + new Vector3(0, 0, newBounds.extents.z));
+        bottomCenter = (newBounds.center - new Vector3(0, newBounds.extents.y, 0.0f));
+        offset = (transform.position - bottomCenter);
+        transform.position = localPos;
+        transform.rotation = localRot;
+    }
+}
