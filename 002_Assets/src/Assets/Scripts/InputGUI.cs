@@ -1021,10 +1021,3 @@ public class InputGUI : MonoBehaviour {
 		eventsPanel.SetActive(false);
 	}
 }
-
-[System.Serializable]
-public class PauseAudioClass {
-	public AudioSource audiosource;
-	public float originalVolume;
-	public bool wasPlaying;
-}

@@ -33,7 +33,6 @@ public class Mission : MonoBehaviour
 	{
 		// init com and key objects for reading from anywhere (hopefully)
 		com = this;
-		currentMissionKey = string.Empty;
 		
 		// defaults
 		physicsPaused = false;

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// Booleans kept in PlayerPrefs as ints (1 or 0).
+public static class PlayerPrefsBooleans
+{
+    public static void SetBool(string key, bool value)
+    {
+        PlayerPrefs.SetInt(key, value ? 1 : 0);
+    }
+
+    public static bool GetBool(string key)
+    {
+        return PlayerPrefs.GetInt(key) == 1;
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the CloudsToy cloud renderer asset: holds the settings the scripts set; draws nothing.
+using UnityEngine;
+
+public class CloudsToy : MonoBehaviour
+{
+	public int NumberClouds = 100;
+	public float TintStrength = 100;
+	public Color CloudColor = Color.white, MainColor = Color.white, SecondColor = Color.grey;
+}
+
+// The asset's namespaces, which the mission scripts and PlaneBody name in 'using' lines.
+namespace CloudsToyV5 { internal static class Namespace { } }
+namespace Cloudstoyv5 { internal static class Namespace { } }

@@ -1,0 +1,251 @@
+// Stand-in for Unity's physics (UnityEngine: Rigidbody, Collider, BoxCollider, CapsuleCollider, Collision,
+// RaycastHit, Physics, HingeJoint). Plain: bodies integrate forces, gravity and drag each fixed step;
+// a Rigidbody under another moves with its root body as one; colliders are axis-aligned boxes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	public class Rigidbody : Component
+	{
+		public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7, sleepThreshold = 0.005f;
+		public bool useGravity = true, isKinematic;
+		[SerializeField] Vector3 m_Velocity, m_AngularVelocity;
+		[NonSerialized] internal Vector3 force, torque, deltaV, deltaW;
+
+		internal Rigidbody Root
+		{
+			get
+			{
+				Rigidbody root = this;
+				for (Transform t = transform.parent; t != null; t = t.parent)
+					if (t.GetComponent<Rigidbody>() is Rigidbody rb) root = rb;
+				return root;
+			}
+		}
+		internal Vector3 PointVelocity(Vector3 point) => m_Velocity + Vector3.Cross(m_AngularVelocity, point - transform.position);
+		public Vector3 velocity
+		{
+			get { Rigidbody root = Root; return root == this ? m_Velocity : root.PointVelocity(transform.position); }
+			set { if (Root == this) m_Velocity = value; }
+		}
+		public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
+		public Vector3 position => transform.position;
+		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => Root.Apply(f, transform.position, mode);
+		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) => Root.Apply(f, position, mode);
+		void Apply(Vector3 f, Vector3 point, ForceMode mode)
+		{
+			Vector3 arm = Vector3.Cross(point - transform.position, f);
+			if (mode == ForceMode.Force) { force += f; torque += arm; }
+			else if (mode == ForceMode.Acceleration) { force += f * mass; torque += arm * mass; }
+			else { float m = mode == ForceMode.Impulse ? 1 / mass : 1; deltaV += f * m; deltaW += arm * m; }
+		}
+		public void Sleep() { if (Root == this) m_Velocity = m_AngularVelocity = Vector3.zero; }
+
+		internal void Step(List<Rigidbody> members, float dt)
+		{
+			float m = 0, d = 0, ad = 0, inertia = 0;
+			foreach (Rigidbody b in members)
+			{
+				m += b.mass; d += b.drag; ad += b.angularDrag;
+				inertia += b.mass * (1 + (b.transform.position - transform.position).sqrMagnitude);
+			}
+			Vector3 v = (m_Velocity + force / m * dt + deltaV) * Mathf.Clamp01(1 - d * dt);
+			m_Velocity = v + (useGravity ? Physics.gravity * dt : Vector3.zero);
+			Vector3 w = (m_AngularVelocity + torque / inertia * dt + deltaW) * Mathf.Clamp01(1 - ad * dt);
+			m_AngularVelocity = Vector3.ClampMagnitude(w, maxAngularVelocity);
+			force = torque = deltaV = deltaW = Vector3.zero;
+			transform.position += m_Velocity * dt;
+			if (m_AngularVelocity.sqrMagnitude > 0)
+				transform.rotation = Quaternion.AngleAxis(m_AngularVelocity.magnitude * dt * Mathf.Rad2Deg, m_AngularVelocity) * transform.rotation;
+			foreach (Rigidbody b in members) if (b != this) b.m_AngularVelocity *= Mathf.Clamp01(1 - b.angularDrag * dt);
+		}
+		internal void Touch(Vector3 normal, Vector3 push)
+		{
+			transform.position += push;
+			float into = Vector3.Dot(m_Velocity, normal);
+			if (into < 0) m_Velocity -= normal * into;
+			m_AngularVelocity = Vector3.Project(m_AngularVelocity, normal);
+		}
+		internal void Roll(Rigidbody root, float radius)
+		{
+			float spin = Vector3.Dot(root.m_Velocity, root.transform.forward) / Math.Max(radius, 0.05f);
+			m_AngularVelocity = new Vector3(Mathf.Clamp(spin, -maxAngularVelocity, maxAngularVelocity), 0, 0);
+		}
+	}
+
+	public class Collider : Component
+	{
+		static int ids;
+		[NonSerialized] internal int id = ++ids;
+		[SerializeField] bool m_Enabled = true;
+		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+		public bool isTrigger;
+		public Rigidbody attachedRigidbody
+		{
+			get { for (Transform t = transform; t != null; t = t.parent) if (t.GetComponent<Rigidbody>() is Rigidbody rb) return rb; return null; }
+		}
+		internal virtual Vector3 LocalExtents => Vector3.zero;
+		internal virtual Vector3 LocalCenter => Vector3.zero;
+		public Bounds bounds => Physics.WorldBounds(transform, LocalCenter, LocalExtents);
+	}
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		internal override Vector3 LocalCenter => center;
+		internal override Vector3 LocalExtents => size * 0.5f;
+	}
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f, height = 2;
+		public int direction = 1;
+		internal override Vector3 LocalCenter => center;
+		internal override Vector3 LocalExtents
+		{
+			get
+			{
+				float h = Math.Max(height * 0.5f, radius);
+				return new Vector3(direction == 0 ? h : radius, direction == 1 ? h : radius, direction == 2 ? h : radius);
+			}
+		}
+	}
+
+	public class Collision
+	{
+		public Vector3 relativeVelocity { get; internal set; }
+		public Collider collider { get; internal set; }
+		public GameObject gameObject => collider.gameObject;
+		public Transform transform => collider.transform;
+		public Rigidbody rigidbody => collider.attachedRigidbody;
+	}
+
+	public struct RaycastHit
+	{
+		public float distance { get; set; }
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public Collider collider { get; set; }
+		public Transform transform => collider?.transform;
+	}
+
+	public struct Ray
+	{
+		public Vector3 origin, direction;
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+	}
+
+	public struct JointLimits
+	{
+		public float min { get; set; }
+		public float max { get; set; }
+		public float bounciness { get; set; }
+		public float bounceMinVelocity { get; set; }
+		public float contactDistance { get; set; }
+	}
+	public class HingeJoint : Component
+	{
+		[SerializeField] JointLimits m_Limits;
+		public JointLimits limits { get => m_Limits; set => m_Limits = value; }
+	}
+
+	public static class Physics
+	{
+		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public static int solverIterationCount = 6;
+		const float Skin = 0.005f;
+		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+		internal static void Reset() { contacts.Clear(); solverIterationCount = 6; }
+
+		internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 extents)
+		{
+			Vector3 lo = Vector3.one * float.MaxValue, hi = Vector3.one * float.MinValue;
+			for (int i = 0; i < 8; i++)
+			{
+				Vector3 p = t.TransformPoint(center + new Vector3((i & 1) == 0 ? -extents.x : extents.x, (i & 2) == 0 ? -extents.y : extents.y, (i & 4) == 0 ? -extents.z : extents.z));
+				lo = Vector3.Min(lo, p); hi = Vector3.Max(hi, p);
+			}
+			var b = new Bounds(); b.SetMinMax(lo, hi); return b;
+		}
+
+		internal static void Simulate(float dt)
+		{
+			var live = Host.Live().ToList();
+			var bodies = live.OfType<Rigidbody>().ToList();
+			var roots = bodies.Where(b => !b.isKinematic && b.Root == b).ToList();
+			foreach (Rigidbody root in roots) root.Step(bodies.Where(b => b.Root == root).ToList(), dt);
+			var colliders = live.OfType<Collider>().Where(c => c.enabled).ToList();
+			var now = new HashSet<(Collider, Collider)>();
+			var velocities = new Dictionary<(Collider, Collider), Vector3>();
+			foreach (Rigidbody root in roots)
+				foreach (Collider c in colliders.Where(c => c.attachedRigidbody?.Root == root).ToList())
+					foreach (Collider o in colliders)
+					{
+						Rigidbody other = o.attachedRigidbody?.Root;
+						if (other == root || c.isTrigger && o.isTrigger) continue;
+						Bounds a = c.bounds, b = o.bounds;
+						Vector3 overlap = Vector3.Min(a.max, b.max) - Vector3.Max(a.min, b.min);
+						if (overlap.x < -Skin || overlap.y < -Skin || overlap.z < -Skin) continue;
+						var key = c.id < o.id ? (c, o) : (o, c);
+						if (!now.Add(key)) continue;
+						velocities[key] = (c.id < o.id ? 1 : -1) * (root.velocity - (other != null ? other.velocity : Vector3.zero));
+						if (c.isTrigger || o.isTrigger) continue;
+						int axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
+						Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
+						if (Vector3.Dot(a.center - b.center, n) < 0) n = -n;
+						float depth = Math.Max(0, axis == 0 ? overlap.x : axis == 1 ? overlap.y : overlap.z);
+						root.Touch(n, n * depth);
+						if (c.attachedRigidbody != root) c.attachedRigidbody.Roll(root, a.extents.y);
+					}
+			foreach (var key in now) Notify(key, contacts.Contains(key) ? "Stay" : "Enter", velocities[key]);
+			foreach (var key in contacts.Where(k => !now.Contains(k)).ToList()) Notify(key, "Exit", Vector3.zero);
+			contacts = now;
+		}
+		static void Notify((Collider a, Collider b) pair, string phase, Vector3 relative)
+		{
+			if (Object.IsNull(pair.a) || Object.IsNull(pair.b)) return;
+			if (pair.a.isTrigger || pair.b.isTrigger)
+			{
+				pair.a.gameObject.SendMessage("OnTrigger" + phase, pair.b);
+				pair.b.gameObject.SendMessage("OnTrigger" + phase, pair.a);
+				return;
+			}
+			pair.a.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = pair.b, relativeVelocity = relative });
+			pair.b.gameObject.SendMessage("OnCollision" + phase, new Collision { collider = pair.a, relativeVelocity = -relative });
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
+			Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		{
+			hitInfo = default;
+			float best = maxDistance;
+			bool hit = false;
+			foreach (Collider c in Host.Live().OfType<Collider>())
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Bounds b = c.bounds;
+				float tmin = float.MinValue, tmax = float.MaxValue;
+				int axisHit = 0;
+				for (int i = 0; i < 3; i++)
+				{
+					float o = i == 0 ? ray.origin.x : i == 1 ? ray.origin.y : ray.origin.z;
+					float d = i == 0 ? ray.direction.x : i == 1 ? ray.direction.y : ray.direction.z;
+					float lo = i == 0 ? b.min.x : i == 1 ? b.min.y : b.min.z, hi = i == 0 ? b.max.x : i == 1 ? b.max.y : b.max.z;
+					if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) tmin = float.MaxValue; continue; }
+					float t1 = (lo - o) / d, t2 = (hi - o) / d;
+					if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); axisHit = i; }
+					tmax = Math.Min(tmax, Math.Max(t1, t2));
+				}
+				if (tmin > tmax || tmin < 0 || tmin > best) continue;
+				best = tmin; hit = true;
+				Vector3 n = axisHit == 0 ? Vector3.right : axisHit == 1 ? Vector3.up : Vector3.forward;
+				hitInfo = new RaycastHit { distance = tmin, point = ray.origin + ray.direction * tmin, collider = c, normal = Vector3.Dot(n, ray.direction) > 0 ? -n : n };
+			}
+			return hit;
+		}
+	}
+}
