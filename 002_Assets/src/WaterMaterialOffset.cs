@@ -34,8 +34,8 @@ public class WaterMaterialOffset : MonoBehaviour
     {
         if (mat != null)
         {
-            xOffset = (Time.time * xScroll);
-            yOffset = (Time.time * yScroll);
+            xOffset = (Time.unscaledTime * xScroll);
+            yOffset = (Time.unscaledTime * yScroll);
             mat.SetTextureOffset("_MainTex", new Vector2(xOffset, yOffset));
             if (copyOffsetToNormalMap)
                 mat.SetTextureOffset("_BumpMap", new Vector2(xOffset, yOffset));
@@ -43,8 +43,8 @@ public class WaterMaterialOffset : MonoBehaviour
                 mat.SetTextureOffset("_ParallaxMap", new Vector2(xOffset, yOffset));
             if (scrollSecondaryMap)
             {
-                xOffset2 = (Time.time * xScroll2);
-                yOffset2 = (Time.time * yScroll2);
+                xOffset2 = (Time.unscaledTime * xScroll2);
+                yOffset2 = (Time.unscaledTime * yScroll2);
                 mat.SetTextureOffset("_DetailAlbedoMap", new Vector2(xOffset2, yOffset2));
             }
             if (matchMainColorToAmbientLight)

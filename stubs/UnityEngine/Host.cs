@@ -17,7 +17,7 @@ namespace UnityEngine
 		static List<Object> pendingDestroy = new List<Object>();
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static Dictionary<string, Object> resources = new Dictionary<string, Object>();
-		static List<(string name, AsyncOperation op)> pendingLoads = new List<(string, AsyncOperation)>();
+		static List<(string name, AsyncOperation op, int frame)> pendingLoads = new List<(string, AsyncOperation, int)>();
 		static int building, deferring;
 		static List<Component> deferred = new List<Component>();
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -311,14 +311,14 @@ namespace UnityEngine
 		{
 			if (!scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded: it is not registered by the host."); return null; }
 			var op = new AsyncOperation();
-			pendingLoads.Add((name, op));
+			pendingLoads.Add((name, op, Time.frameCount));
 			return op;
 		}
 		static void LoadPending()
 		{
-			while (pendingLoads.Count > 0)
+			while (pendingLoads.Count > 0 && pendingLoads[0].frame < Time.frameCount)
 			{
-				var (name, op) = pendingLoads[0];
+				var (name, op, _) = pendingLoads[0];
 				pendingLoads.RemoveAt(0);
 				foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
 				Defer(scenes[name]);

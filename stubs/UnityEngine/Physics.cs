@@ -63,12 +63,14 @@ namespace UnityEngine
 				transform.rotation = Quaternion.AngleAxis(m_AngularVelocity.magnitude * dt * Mathf.Rad2Deg, m_AngularVelocity) * transform.rotation;
 			foreach (Rigidbody b in members) if (b != this) b.m_AngularVelocity *= Mathf.Clamp01(1 - b.angularDrag * dt);
 		}
-		internal void Touch(Vector3 normal, Vector3 push)
+		/// <summary>Pushed out of a surface: loses its speed into it, and turns so the touching point stops going in.</summary>
+		internal void Touch(Vector3 normal, Vector3 push, Vector3 point)
 		{
 			transform.position += push;
-			float into = Vector3.Dot(m_Velocity, normal);
+			Vector3 arm = point - transform.position;
+			float pointInto = Vector3.Dot(PointVelocity(point), normal), into = Vector3.Dot(m_Velocity, normal);
 			if (into < 0) m_Velocity -= normal * into;
-			m_AngularVelocity = Vector3.Project(m_AngularVelocity, normal);
+			if (pointInto < 0) m_AngularVelocity -= Vector3.Cross(arm, normal) * pointInto / (1 + arm.sqrMagnitude);
 		}
 		internal void Roll(Rigidbody root, float radius)
 		{
@@ -181,6 +183,8 @@ namespace UnityEngine
 			var now = new HashSet<(Collider, Collider)>();
 			var velocities = new Dictionary<(Collider, Collider), Vector3>();
 			foreach (Rigidbody root in roots)
+			{
+				Vector3 impact = root.velocity;
 				foreach (Collider c in colliders.Where(c => c.attachedRigidbody?.Root == root).ToList())
 					foreach (Collider o in colliders)
 					{
@@ -191,15 +195,16 @@ namespace UnityEngine
 						if (overlap.x < -Skin || overlap.y < -Skin || overlap.z < -Skin) continue;
 						var key = c.id < o.id ? (c, o) : (o, c);
 						if (!now.Add(key)) continue;
-						velocities[key] = (c.id < o.id ? 1 : -1) * (root.velocity - (other != null ? other.velocity : Vector3.zero));
+						velocities[key] = (c.id < o.id ? 1 : -1) * (impact - (other != null ? other.velocity : Vector3.zero));
 						if (c.isTrigger || o.isTrigger) continue;
 						int axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
 						Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
 						if (Vector3.Dot(a.center - b.center, n) < 0) n = -n;
 						float depth = Math.Max(0, axis == 0 ? overlap.x : axis == 1 ? overlap.y : overlap.z);
-						root.Touch(n, n * depth);
+						root.Touch(n, n * depth, (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f);
 						if (c.attachedRigidbody != root) c.attachedRigidbody.Roll(root, a.extents.y);
 					}
+			}
 			foreach (var key in now) Notify(key, contacts.Contains(key) ? "Stay" : "Enter", velocities[key]);
 			foreach (var key in contacts.Where(k => !now.Contains(k)).ToList()) Notify(key, "Exit", Vector3.zero);
 			contacts = now;

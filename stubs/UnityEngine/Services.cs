@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
 		public static float realtimeSinceStartup { get; internal set; }
+		public static float unscaledTime => realtimeSinceStartup;
 		public static float timeSinceLevelLoad => time - levelLoadTime;
 		public static int frameCount { get; internal set; }
 		internal static void Reset()

@@ -58,7 +58,7 @@ namespace UnityEngine
 		/// <summary>Calls a method by name as a UI event does: the overload taking the argument (parsed from text if need be), or none.</summary>
 		public static object Invoke(object target, string method, object arg, bool argumentOptional = false)
 		{
-			var candidates = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+			var candidates = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
 				.Where(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1)).ToList();
 			if (candidates.Count == 0 && arg != null && argumentOptional) return Invoke(target, method, null);
 			foreach (MethodInfo m in candidates)

@@ -1,0 +1,352 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>One test a job of ../shared/jobs.md, played through the start as a player would.</summary>
+public class JobTests
+{
+	static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
+	static PlaneBody TakeOff()
+	{
+		PlaneBody pb = Play.Fly();
+		Play.Do("key N 2", "key B 2", "key Equals 45", "run 150");
+		return pb;
+	}
+
+	[Fact]
+	public void FlyThePlane()
+	{
+		PlaneBody pb = Play.Fly();
+		Play.Do("key N 2", "key B 2", "key Equals 45");
+		Assert.True(pb.dynamics.throttle > 0.7f);
+		Play.Do("run 150");
+		Assert.False(pb.dynamics.planeIsLanded);
+		Assert.True(pb.transform.position.y > 5, "climbed: " + pb.transform.position);
+		Quaternion aileron = pb.parts.aileronl_part.transform.localRotation, elevator = pb.parts.elevator_part.transform.localRotation;
+		float roll = pb.transform.eulerAngles.z;
+		Play.Do("key D 20");
+		Assert.NotEqual(aileron, pb.parts.aileronl_part.transform.localRotation);
+		Assert.NotEqual(roll, pb.transform.eulerAngles.z);
+		float pitch = pb.transform.eulerAngles.x;
+		Play.Do("key S 15");
+		Assert.NotEqual(elevator, pb.parts.elevator_part.transform.localRotation);
+		Assert.NotEqual(pitch, pb.transform.eulerAngles.x);
+		float heading = pb.transform.eulerAngles.y;
+		Play.Do("key Q 30", "run 30");
+		Assert.True(InputGUI.com.rudderScrollbar.value < 0.5f);
+		Assert.NotEqual(heading, pb.transform.eulerAngles.y);
+		Play.Do("key LeftBracket 40", "run 30");
+		Assert.True(InputGUI.com.flapsScrollbar.value < 1 && pb.dynamics.flaps_angle > 0);
+		Play.Do("key Minus 30");
+		Assert.True(pb.dynamics.throttle < 0.6f);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void InstrumentsAndHud()
+	{
+		PlaneBody pb = Play.Fly();
+		pb.transform.position += Vector3.up * 60;
+		Play.Do("run 10");
+		Assert.Contains("STALLING", Text("Info Label"));
+		Play.Do("key N 2", "key B 2", "key Equals 45", "run 150");
+		Assert.Matches(@"^Speed: \d+ mph$", Text("Speed Text"));
+		Assert.Equal("Alt: " + Mathf.Round(pb.metrics.altitude) + " ft", Text("Altitude Text"));
+		Assert.Matches(@"^Compass: \d+ ° (N|NE|E|SE|S|SW|W|NW)$", Text("Compass Text"));
+		Assert.Matches(@"^Horizon: \d+ °$", Text("Horizon Text"));
+		Assert.Equal(pb.dynamics.throttle / 2, InputGUI.com.throttleScrollbar.value, 3);
+		Play.Do("key C 1", "run 2");
+		Assert.Contains("Manual Camera", Text("Info Label"));
+		Play.Do("run 200");
+		Assert.DoesNotContain("Camera", Text("Info Label"));
+		Assert.Equal(0, GameObject.Find("Right Scrollbar - Throttle Text").GetComponent<Text>().color.a, 2);
+		Play.Do("key Equals 2", "run 5");
+		Assert.True(GameObject.Find("Right Scrollbar - Throttle Text").GetComponent<Text>().color.a > 0);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void LandingGear()
+	{
+		PlaneBody pb = Play.Fly();
+		Play.Do("key G 2", "run 5");
+		Assert.True(pb.landingGear.landingGearOn);
+		Play.Do("key N 2", "key B 2", "key Equals 45", "run 150", "key G 2", "run 100");
+		Assert.False(pb.landingGear.landingGearOn);
+		Assert.True(pb.landingGear.landingGearAnimation.IsPlaying("Wheels In"));
+		Assert.False(pb.dynamics.wheell_part.GetComponent<Collider>().enabled);
+		Assert.Same(InputGUI.com.buttonOffImage, InputGUI.com.gearImage.sprite);
+		Assert.False(pb.lightsAndFlares.landingSpotlightCentral.activeSelf);
+		Play.Do("key G 2", "run 100");
+		Assert.True(pb.landingGear.landingGearOn && pb.dynamics.wheell_part.GetComponent<Collider>().enabled);
+		Assert.True(pb.lightsAndFlares.landingSpotlightCentral.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void Brakes()
+	{
+		PlaneBody pb = Play.Fly();
+		Assert.True(InputGUI.com.isBraking);
+		Play.Do("key N 2", "key Equals 20", "run 60");
+		Assert.True(pb.metrics.mph < 5, "held at " + pb.metrics.mph);
+		Play.Do("key B 2", "run 60");
+		Assert.False(InputGUI.com.isBraking);
+		Assert.True(pb.metrics.mph > 5, "rolling at " + pb.metrics.mph);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void GroundContact()
+	{
+		PlaneBody pb = Play.Fly();
+		Assert.True(pb.dynamics.planeIsLanded && pb.dynamics.anyWheelIsColliding && pb.dynamics.wheelfWE.colliding);
+		Play.Do("key B 2");
+		pb.transform.position += Vector3.up * 6;
+		Play.Do("run 10");
+		Assert.False(pb.dynamics.planeIsLanded || pb.dynamics.anyWheelIsColliding);
+		Play.Do("run 150");
+		Assert.True(pb.dynamics.anyWheelIsColliding);
+		Assert.NotNull(GameObject.Find("Wheel Smoke(Clone)"));
+		Quaternion wheel = GameObject.Find("Wheel L Mesh").transform.localRotation;
+		Play.Do("key N 2", "key Equals 20", "run 30");
+		Assert.True(pb.dynamics.wheell.angularVelocity.x != 0, "mph " + pb.metrics.mph + " landed " + pb.dynamics.planeIsLanded + " braking " + InputGUI.com.isBraking + " pos " + pb.transform.position);
+		Assert.NotEqual(wheel, GameObject.Find("Wheel L Mesh").transform.localRotation);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void DamageAndFailures()
+	{
+		PlaneBody pb = Play.Fly();
+		Play.Do("click Events Button", "click Failure 1");
+		Assert.False(pb.dynamics.aileronl_script.activeSelf);
+		Assert.Null(pb.damage.leftWing.groupTransform.parent);
+		Play.Do("click Events Button", "click Failure 3", "run 2");
+		Assert.False(pb.engine.is_ok);
+		Assert.False(InputGUI.com.engineButton.interactable);
+		Assert.NotEqual(new Vector3(0.5f, 0.5f, 0.5f), pb.damage.fuselage.partTransform.GetComponent<MeshFilter>().mesh.vertices[7]);
+		Assert.Contains(pb.damage.damageMaterial, pb.damage.rightWing.partTransform.GetComponent<Renderer>().materials);
+		Assert.NotNull(GameObject.Find("Wing Hit Sparks(Clone)"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void CameraModes()
+	{
+		Play.Fly();
+		var seen = new System.Collections.Generic.List<CameraMode>();
+		for (int i = 0; i < 5; i++) { Play.Do("key C 1", "run 10"); seen.Add(CameraController.cc.cameraMode); }
+		Assert.Equal(new[] { CameraMode.Manual, CameraMode.Cockpit, CameraMode.Tower, CameraMode.FlyBy, CameraMode.Chase }, seen);
+		Play.Start("LOAD_MISSION=" + Content.Mission);
+		Play.Do("click First Calibration OK", "run 60");
+		Play.Do("send Mission LockCameraLocal", "key C 1", "run 10");
+		Assert.Equal(CameraMode.Chase, CameraController.cc.cameraMode);
+		Play.Do("send Mission SetCameraModeLocal 3", "run 10");
+		Assert.Same(ControlTowerCam.pivot, CameraController.cc.targets.pivot);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void PauseMenuAndSettings()
+	{
+		PlaneBody pb = TakeOff();
+		Assert.True(pb.soundEffects.prop.aSource.isPlaying);
+		Play.Do("key Escape 1", "run 30");
+		Assert.Equal(0, Time.timeScale);
+		Assert.False(pb.soundEffects.prop.aSource.isPlaying);
+		Assert.NotEqual(Vector2.zero, InputGUI.com.pausePanel.sizeDelta);
+		Play.Do("send InputGUI _PauseTransitionMainMenuToSettings", "run 60");
+		Assert.False(InputGUI.com.pausePanel.gameObject.activeSelf);
+		Assert.True(InputGUI.com.settingsPanel.gameObject.activeSelf);
+		InputGUI.com.inputSensitivityButton.value = 0.3f;
+		Play.Do("click Invert Y Axis");
+		Assert.Equal(0.3f, PlayerPrefs.GetFloat("userInputSensitivity"));
+		Assert.Equal(1, PlayerPrefs.GetInt("userInputInvertYAxis"));
+		Play.Do("send InputGUI ClickedResume False", "run 5");
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(pb.soundEffects.prop.aSource.isPlaying);
+		Play.Do("tilt 0 0 -0.4", "send InputGUI CalibrateAccelerometerNow");
+		Assert.Equal(-0.4f, pb.input.accelerometerOffset.z);
+		Play.Do("send InputGUI ResetCInput");
+		Assert.Equal(0.9f, InputGUI.com.userInputSensitivity);
+		Assert.False(InputGUI.com.inputInvertYAxisButton.isOn);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void Map()
+	{
+		PlaneBody pb = Play.Fly();
+		Play.Do("key M 2", "run 30");
+		Vector2 water = GameObject.Find("Lake").GetComponent<Renderer>().material.GetTextureOffset("_MainTex");
+		Play.Do("run 5");
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(global::Map.com.cam.enabled && InputGUI.com.mapGameObject.activeSelf);
+		Assert.Equal(pb.transform.position.x, global::Map.com.cam.transform.position.x, 3);
+		Assert.Equal(pb.transform.position.z, global::Map.com.cam.transform.position.z, 3);
+		Assert.Equal("tile_near_lod4", GameObject.Find("tile_near").GetComponent<Renderer>().material.mainTexture.name);
+		Assert.NotEqual(water, GameObject.Find("Lake").GetComponent<Renderer>().material.GetTextureOffset("_MainTex"));
+		Play.Do("key Escape 1", "run 30");
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(global::Map.com.cam.enabled);
+		Assert.Equal("tile_near_lod1", GameObject.Find("tile_near").GetComponent<Renderer>().material.mainTexture.name);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void LoadingAndNavigation()
+	{
+		Player.Boot("LEVEL_TO_LOAD=Toy Land", "LEVEL_START_LOCATION=HANGAR");
+		var loader = Object.FindObjectOfType<FlightUnlimitedLevelLoader>();
+		var stages = new System.Collections.Generic.SortedSet<int>();
+		string loading = "";
+		for (int i = 0; i < 400 && loader; i++) { stages.Add(loader.stage); if (loader.stage == 1) loading = loader.stageDescription; Host.Step(1); }
+		Assert.Equal(new[] { 0, 1, 8 }, stages);
+		Assert.Contains("Loading Toy Land...", loading);
+		Assert.Equal(Content.ToyLand, Host.loadedScene);
+		Play.Do("click First Calibration OK", "run 60");
+		Vector3 start = GameObject.Find("Start HANGAR").transform.position;
+		Assert.Equal(start.x + FlightUnlimitedPlaneSizeTools.com.offset.x, PlaneBody.com.transform.position.x, 2);
+		Assert.Equal(start.y + FlightUnlimitedPlaneSizeTools.com.offset.y + 0.01f, PlaneBody.com.transform.position.y, 1);
+		Play.Do("send InputGUI ClickedBackToMainMenu", "run 300");
+		Assert.Equal("Main Menu", Host.loadedScene);
+		Assert.True(PlaneBody.com == null);
+		Play.Start("QUALITY=1");
+		Assert.Equal("Main Menu", Host.loadedScene);
+		Play.Fly(Content.ToyLand, "QUALITY=1");
+		Assert.True(CameraController.cc.transitions.useHardMotionCam);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void Missions()
+	{
+		Play.Start("LOAD_MISSION=" + Content.Mission);
+		Play.Do("click First Calibration OK", "run 90");
+		Assert.Matches(@"^Timer: 09m \d\ds$", Text("Mission Timer"));
+		Assert.NotNull(GameObject.Find("Outcome - Landed In Primary Zone(Clone)"));
+		Assert.True(PlaneBody.com.engine.ignitionOn);
+		Assert.Equal(PlaneBody.com.transform, GameObject.Find("Banner").transform.parent);
+		Play.Do("send Mission UnlockStarsLocal 2", "send InputGUI ClickedBackToMainMenu", "run 200");
+		Assert.Equal(2, PlayerPrefs.GetInt(Content.MissionKey));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WorldStreaming()
+	{
+		PlaneBody pb = Play.Fly();
+		Assert.Equal(1600, Camera.main.layerCullDistances[14]);
+		Assert.True(Camera.main.transform.position.magnitude < 100);
+		Assert.False(GameObject.Find("tile_beyond").GetComponent<Renderer>().enabled);
+		Assert.Equal("tile_mid_lod3", GameObject.Find("tile_mid").GetComponent<Renderer>().material.mainTexture.name);
+		Renderer bounds = GameObject.Find("Map Bounds").GetComponent<Renderer>();
+		pb.transform.position = new Vector3(bounds.bounds.max.x + 10, 5, 0);
+		Play.Do("run 30");
+		Assert.True(pb.transform.position.x < bounds.bounds.min.x + 100, "wrapped to " + pb.transform.position);
+		Assert.True(pb.transform.position.y >= global::MapBounds.com.minimumHeightPosition - 20);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void WeatherAndSky()
+	{
+		Play.Fly(Content.ToyLand, "CONDITIONS_TIME=22", "CONDITIONS_WEATHER=2", "CONDITIONS_CLOUDS=3", "USER_GRAPHICS_OPTIONS_FOG=1");
+		var sky = Object.FindObjectOfType<UniStormWeatherSystem_C>();
+		var clouds = Object.FindObjectOfType<CloudsToy>();
+		Assert.Equal(22, sky.realStartTime);
+		Assert.Equal(2, sky.weatherForecaster);
+		Assert.Equal(150, clouds.NumberClouds);
+		Assert.True(RenderSettings.fog);
+		Assert.NotNull(BakeReflectionProbe.com.probe.texture);
+		Assert.Equal(RenderSettings.ambientLight, clouds.MainColor);
+		Texture probe = BakeReflectionProbe.com.probe.texture;
+		Play.Do("click Events Button", "click Hour 12", "run 20");
+		Assert.Equal(12, sky.realStartTime);
+		Assert.NotSame(probe, BakeReflectionProbe.com.probe.texture);
+		Assert.Equal(RenderSettings.ambientLight, clouds.MainColor);
+		float rotation = Object.FindObjectOfType<SkyBoxRevolver>().skyboxMat.GetFloat("_Rotation");
+		Play.Do("run 10");
+		Assert.NotEqual(rotation, Object.FindObjectOfType<SkyBoxRevolver>().skyboxMat.GetFloat("_Rotation"));
+		Transform effects = Object.FindObjectOfType<UniStormEffectMover>().transform;
+		Assert.Equal(PlaneBody.com.transform.position.x, effects.position.x, 3);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void GraphicsOptions()
+	{
+		Play.Fly();
+		Play.Do("key Escape 1", "send InputGUI _PauseTransitionMainMenuToSettings", "run 60", "send InputGUI _PauseTransitionSettingsToGraphics", "run 60");
+		Play.Do("click Antialiasing", "click Dynamic Shadows", "click Fog");
+		Assert.Equal(4, QualitySettings.antiAliasing);
+		Assert.Equal(LightShadows.Soft, GameObject.Find("Sun").GetComponent<Light>().shadows);
+		Assert.True(RenderSettings.fog && PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_FOG"));
+		Play.Do("click Fog");
+		Assert.False(RenderSettings.fog || PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_FOG"));
+		Assert.Equal(13, GameObject.Find("Info Label").GetComponent<Text>().fontSize);
+		Play.Fly(Content.ToyLand, "QUALITY=1");
+		Assert.False(InputGUI.com.graphicsPanel.GetComponent<UserGraphicsOptions>().fog.interactable);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void SceneryMaterials()
+	{
+		PlaneBody pb = Play.Fly(Content.ToyLand, "CONDITIONS_TIME=22");
+		Material water = GameObject.Find("Lake").GetComponent<Renderer>().material;
+		Vector2 offset = water.GetTextureOffset("_MainTex");
+		Play.Do("run 10");
+		Assert.NotEqual(offset, water.GetTextureOffset("_MainTex"));
+		Assert.Equal(RenderSettings.ambientLight, water.color);
+		Assert.Same(BakeReflectionProbe.com.probe.texture, water.GetTexture("_Reflection"));
+		Material building = GameObject.Find("Hangar").GetComponent<Renderer>().material;
+		Assert.Equal("Legacy Shaders/Reflective/Diffuse", building.shader.name);
+		Assert.Same(BakeReflectionProbe.com.probe.texture, building.GetTexture("_Cube"));
+		Assert.Equal(-0.75f, building.mainTexture.mipMapBias);
+		Assert.Equal(0.75f, pb.materials[0].mat.GetFloat("_Glossiness"));
+		Assert.Equal("Legacy Shaders/Transparent/VertexLit", pb.materials[2].mat.shader.name);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void PlaneEffects()
+	{
+		PlaneBody pb = TakeOff();
+		var burner = Object.FindObjectOfType<AfterBurnerSFX>();
+		Assert.True(burner.GetComponent<ParticleSystem>().enableEmission && burner.flare.enabled);
+		Assert.True(Object.FindObjectOfType<PropellerMotionSFX>().renderer1.enabled);
+		Assert.NotEqual(0, pb.soundEffects.prop.aSource.panStereo + pb.soundEffects.prop.aSource.spatialBlend);
+		Vector3 flap = pb.parts.flapl_part.transform.localPosition;
+		Play.Do("key LeftBracket 40", "run 30");
+		Assert.NotEqual(flap, pb.parts.flapl_part.transform.localPosition);
+		Quaternion lower = GameObject.Find("Split Rudder Lower").transform.localRotation;
+		Play.Do("key Q 30", "run 10");
+		Assert.NotEqual(lower, GameObject.Find("Split Rudder Lower").transform.localRotation);
+		Play.Do("key C 1", "run 5", "key C 1", "run 5");
+		Assert.Equal(CameraMode.Cockpit, CameraController.cc.cameraMode);
+		Assert.False(burner.flare.enabled);
+		Play.Do("click Events Button", "click Failure 0", "run 70");
+		Assert.Null(Object.FindObjectOfType<AfterBurnerSFX>());
+		Assert.Null(Object.FindObjectOfType<PropellerMotionSFX>());
+		Assert.False(pb.lightsAndFlares.landingSpotlightCentral.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void DemoAndDebugTools()
+	{
+		Play.Fly(Content.Demo);
+		Assert.Null(GameObject.Find("Editor Only Helper"));
+		Play.Do("mouse 45 45");
+		Assert.NotNull(GameObject.Find("AirExplosion02(Clone)"));
+		Assert.Contains("label [10,510 300x25] AirExplosion02", Host.gui);
+		Assert.False(GameObject.Find("Demo Background Button").GetComponent<VisibleBG>().myCheck);
+		Play.Do("mouse 500 20");
+		Assert.NotNull(GameObject.Find("Demo Background"));
+		Assert.Contains(Host.gui, g => g.Contains("MPH: "));
+		Play.NoErrors();
+	}
+}
