@@ -174,8 +174,8 @@ public static class Content
 			e.AddComponent<WingElement>();
 			return e;
 		}
-		Element("Wing Element L", -1, 0, 0).GetComponent<WingElement>().s = 1.5f;
-		Element("Wing Element R", 1, 0, 0).GetComponent<WingElement>().s = 1.5f;
+		Element("Wing Element L", -1, 0, 0, -5).GetComponent<WingElement>().s = 1.5f;
+		Element("Wing Element R", 1, 0, 0, 5).GetComponent<WingElement>().s = 1.5f;
 		GameObject wingC = Element("Wing Element C", 0, 0, 0);
 		var aerofoil = wingC.AddComponent<Aerofoil>();
 		aerofoil.CL = new AnimationCurve(new Keyframe(-90, 0), new Keyframe(-15, -1), new Keyframe(0, 0.25f), new Keyframe(15, 1.4f), new Keyframe(90, 0));

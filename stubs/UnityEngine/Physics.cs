@@ -63,14 +63,24 @@ namespace UnityEngine
 				transform.rotation = Quaternion.AngleAxis(m_AngularVelocity.magnitude * dt * Mathf.Rad2Deg, m_AngularVelocity) * transform.rotation;
 			foreach (Rigidbody b in members) if (b != this) b.m_AngularVelocity *= Mathf.Clamp01(1 - b.angularDrag * dt);
 		}
-		/// <summary>Pushed out of a surface: loses its speed into it, and turns so the touching point stops going in.</summary>
-		internal void Touch(Vector3 normal, Vector3 push, Vector3 point)
+		/// <summary>Pushed out of the surfaces it touches: loses its speed into them, and turns so the touching points stop going in.
+		/// All of a step's contacts are resolved from the same state, so their order does not matter.</summary>
+		internal void Touch(List<(Vector3 normal, float depth, Vector3 point)> contacts)
 		{
+			Vector3 push = Vector3.zero, turn = Vector3.zero, v = m_Velocity;
+			int turning = 0;
+			foreach (var (n, depth, point) in contacts)
+			{
+				Vector3 p = n * depth;
+				push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
+				Vector3 arm = point - transform.position;
+				float pointInto = Vector3.Dot(v + Vector3.Cross(m_AngularVelocity, arm), n);
+				if (pointInto < 0) { turn -= Vector3.Cross(arm, n) * pointInto / (1 + arm.sqrMagnitude); turning++; }
+				float into = Vector3.Dot(m_Velocity, n);
+				if (into < 0) m_Velocity -= n * into;
+			}
 			transform.position += push;
-			Vector3 arm = point - transform.position;
-			float pointInto = Vector3.Dot(PointVelocity(point), normal), into = Vector3.Dot(m_Velocity, normal);
-			if (into < 0) m_Velocity -= normal * into;
-			if (pointInto < 0) m_AngularVelocity -= Vector3.Cross(arm, normal) * pointInto / (1 + arm.sqrMagnitude);
+			if (turning > 0) m_AngularVelocity += turn / turning;
 		}
 		internal void Roll(Rigidbody root, float radius)
 		{
@@ -185,6 +195,7 @@ namespace UnityEngine
 			foreach (Rigidbody root in roots)
 			{
 				Vector3 impact = root.velocity;
+				var touches = new List<(Vector3, float, Vector3)>();
 				foreach (Collider c in colliders.Where(c => c.attachedRigidbody?.Root == root).ToList())
 					foreach (Collider o in colliders)
 					{
@@ -201,9 +212,10 @@ namespace UnityEngine
 						Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
 						if (Vector3.Dot(a.center - b.center, n) < 0) n = -n;
 						float depth = Math.Max(0, axis == 0 ? overlap.x : axis == 1 ? overlap.y : overlap.z);
-						root.Touch(n, n * depth, (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f);
+						touches.Add((n, depth, (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f));
 						if (c.attachedRigidbody != root) c.attachedRigidbody.Roll(root, a.extents.y);
 					}
+				if (touches.Count > 0) root.Touch(touches);
 			}
 			foreach (var key in now) Notify(key, contacts.Contains(key) ? "Stay" : "Enter", velocities[key]);
 			foreach (var key in contacts.Where(k => !now.Contains(k)).ToList()) Notify(key, "Exit", Vector3.zero);
