@@ -15,6 +15,7 @@ namespace UnityEngine
 		public bool useGravity = true, isKinematic;
 		[SerializeField] Vector3 m_Velocity, m_AngularVelocity;
 		[NonSerialized] internal Vector3 force, torque, deltaV, deltaW;
+		[NonSerialized] float totalMass = 1, inertia = 1;
 
 		internal Rigidbody Root
 		{
@@ -41,7 +42,8 @@ namespace UnityEngine
 			Vector3 arm = Vector3.Cross(point - transform.position, f);
 			if (mode == ForceMode.Force) { force += f; torque += arm; }
 			else if (mode == ForceMode.Acceleration) { force += f * mass; torque += arm * mass; }
-			else { float m = mode == ForceMode.Impulse ? 1 / mass : 1; deltaV += f * m; deltaW += arm * m; }
+			else if (mode == ForceMode.Impulse) { deltaV += f / totalMass; deltaW += arm; }
+			else { deltaV += f; deltaW += arm * totalMass; }
 		}
 		public void Sleep() { if (Root == this) m_Velocity = m_AngularVelocity = Vector3.zero; }
 
@@ -53,9 +55,10 @@ namespace UnityEngine
 				m += b.mass; d += b.drag; ad += b.angularDrag;
 				inertia += b.mass * (1 + (b.transform.position - transform.position).sqrMagnitude);
 			}
+			totalMass = m; this.inertia = inertia;
 			Vector3 v = (m_Velocity + force / m * dt + deltaV) * Mathf.Clamp01(1 - d * dt);
 			m_Velocity = v + (useGravity ? Physics.gravity * dt : Vector3.zero);
-			Vector3 w = (m_AngularVelocity + torque / inertia * dt + deltaW) * Mathf.Clamp01(1 - ad * dt);
+			Vector3 w = (m_AngularVelocity + (torque * dt + deltaW) / inertia) * Mathf.Clamp01(1 - ad * dt);
 			m_AngularVelocity = Vector3.ClampMagnitude(w, maxAngularVelocity);
 			force = torque = deltaV = deltaW = Vector3.zero;
 			transform.position += m_Velocity * dt;
@@ -63,24 +66,25 @@ namespace UnityEngine
 				transform.rotation = Quaternion.AngleAxis(m_AngularVelocity.magnitude * dt * Mathf.Rad2Deg, m_AngularVelocity) * transform.rotation;
 			foreach (Rigidbody b in members) if (b != this) b.m_AngularVelocity *= Mathf.Clamp01(1 - b.angularDrag * dt);
 		}
-		/// <summary>Pushed out of the surfaces it touches: loses its speed into them, and turns so the touching points stop going in.
-		/// All of a step's contacts are resolved from the same state, so their order does not matter.</summary>
+		/// <summary>Pushed out of the surfaces it touches: each touching point gets the impulse that stops it going in, for the
+		/// body's mass and inertia; a few rounds over all contacts, each contact's total kept at zero or more, so their order does not matter.</summary>
 		internal void Touch(List<(Vector3 normal, float depth, Vector3 point)> contacts)
 		{
-			Vector3 push = Vector3.zero, turn = Vector3.zero, v = m_Velocity;
-			int turning = 0;
-			foreach (var (n, depth, point) in contacts)
-			{
-				Vector3 p = n * depth;
-				push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
-				Vector3 arm = point - transform.position;
-				float pointInto = Vector3.Dot(v + Vector3.Cross(m_AngularVelocity, arm), n);
-				if (pointInto < 0) { turn -= Vector3.Cross(arm, n) * pointInto / (1 + arm.sqrMagnitude); turning++; }
-				float into = Vector3.Dot(m_Velocity, n);
-				if (into < 0) m_Velocity -= n * into;
-			}
+			Vector3 push = Vector3.zero;
+			var total = new float[contacts.Count];
+			for (int round = 0; round < 16; round++)
+				for (int i = 0; i < contacts.Count; i++)
+				{
+					var (n, depth, point) = contacts[i];
+					Vector3 p = n * depth, turn = Vector3.Cross(point - transform.position, n);
+					push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
+					float next = Math.Max(0, total[i] - Vector3.Dot(PointVelocity(point), n) / (1 / totalMass + turn.sqrMagnitude / inertia));
+					float change = next - total[i];
+					total[i] = next;
+					m_Velocity += n * (change / totalMass);
+					m_AngularVelocity += turn * (change / inertia);
+				}
 			transform.position += push;
-			if (turning > 0) m_AngularVelocity += turn / turning;
 		}
 		internal void Roll(Rigidbody root, float radius)
 		{
@@ -168,7 +172,7 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static int solverIterationCount = 6;
-		const float Skin = 0.005f;
+		const float Skin = 0.02f;
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		internal static void Reset() { contacts.Clear(); solverIterationCount = 6; }
 
