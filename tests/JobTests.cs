@@ -139,6 +139,24 @@ public class JobTests
 		var seen = new System.Collections.Generic.List<CameraMode>();
 		for (int i = 0; i < 5; i++) { Play.Do("key C 1", "run 10"); seen.Add(CameraController.cc.cameraMode); }
 		Assert.Equal(new[] { CameraMode.Manual, CameraMode.Cockpit, CameraMode.Tower, CameraMode.FlyBy, CameraMode.Chase }, seen);
+		CameraController cc = CameraController.cc;
+		Play.Do("key C 1", "run 40");
+		Assert.Contains(Host.gui, g => g.Contains("Camera Overlay"));
+		float fov = cc.cam.fieldOfView;
+		Play.Do("touch 400 270 -20 0 560 270 20 0");
+		Assert.True(cc.cam.fieldOfView < fov);
+		Vector3 manual = cc.targets.chaseManual.localPosition;
+		for (int i = 0; i < 10; i++) Play.Do("touch 480 270 30 10");
+		Assert.NotEqual(manual, cc.targets.chaseManual.localPosition);
+		Play.Do("key C 1", "run 10");
+		Assert.True(PlaneBody.com.parts.interiorGroup.activeSelf && PlaneBody.com.soundEffects.prop.lowPass.enabled);
+		Assert.False(PlaneBody.com.lightsAndFlares.redNavLightL.enabled);
+		cc.targets.cockpit.localRotation = Quaternion.Euler(20, 40, 0);
+		Play.Do("tap 480 270 3");
+		Assert.True(Quaternion.Angle(Quaternion.identity, cc.targets.cockpit.localRotation) < 1);
+		Play.Do("key Escape 1", "send InputGUI _PauseTransitionMainMenuToSettings", "run 60", "send InputGUI _PauseTransitionSettingsToInputKeys", "run 60");
+		Play.Do("click Camera Zoom In Primary", "key Z 1", "send InputGUI ClickedResume False", "run 5", "key Z 20");
+		Assert.True(cc.cam.fieldOfView < 30);
 		Play.Start("LOAD_MISSION=" + Content.Mission);
 		Play.Do("click First Calibration OK", "run 60");
 		Play.Do("send Mission LockCameraLocal", "key C 1", "run 10");
@@ -217,6 +235,8 @@ public class JobTests
 		Assert.Equal("Main Menu", Host.loadedScene);
 		Play.Fly(Content.ToyLand, "QUALITY=1");
 		Assert.True(CameraController.cc.transitions.useHardMotionCam);
+		Play.Do("send InputGUI LoadNewMissionPart " + Content.Mission, "run 400");
+		Assert.Equal(Content.Mission, Host.loadedScene);
 		Play.NoErrors();
 	}
 
@@ -229,6 +249,15 @@ public class JobTests
 		Assert.NotNull(GameObject.Find("Outcome - Landed In Primary Zone(Clone)"));
 		Assert.True(PlaneBody.com.engine.ignitionOn);
 		Assert.Equal(PlaneBody.com.transform, GameObject.Find("Banner").transform.parent);
+		Play.Do("key B 2", "key Equals 200");
+		Assert.Equal(1.5f, PlaneBody.com.dynamics.throttle);
+		Play.Do("send Mission TogglePlanePhysicsLocal", "run 2");
+		Assert.True(global::Mission.physicsPaused && PlaneBody.com.GetComponent<Rigidbody>().isKinematic);
+		Play.Do("send Mission TogglePlanePhysicsLocal", "run 2");
+		Assert.False(global::Mission.physicsPaused || PlaneBody.com.GetComponent<Rigidbody>().isKinematic);
+		Object.FindObjectOfType<MissionPlaneSetup>().toggleGearAtStart = true;
+		Play.Do("send MissionPlaneSetup ToggleGear", "run 40");
+		Assert.False(PlaneBody.com.landingGear.landingGearOn);
 		Play.Do("send Mission UnlockStarsLocal 2", "send InputGUI ClickedBackToMainMenu", "run 200");
 		Assert.Equal(2, PlayerPrefs.GetInt(Content.MissionKey));
 		Play.NoErrors();
@@ -257,6 +286,7 @@ public class JobTests
 		var sky = Object.FindObjectOfType<UniStormWeatherSystem_C>();
 		var clouds = Object.FindObjectOfType<CloudsToy>();
 		Assert.Equal(22, sky.realStartTime);
+		Assert.Equal("Main Camera", sky.cameraObject.name);
 		Assert.Equal(2, sky.weatherForecaster);
 		Assert.Equal(150, clouds.NumberClouds);
 		Assert.True(RenderSettings.fog);
@@ -318,6 +348,11 @@ public class JobTests
 		var burner = Object.FindObjectOfType<AfterBurnerSFX>();
 		Assert.True(burner.GetComponent<ParticleSystem>().enableEmission && burner.flare.enabled);
 		Assert.True(Object.FindObjectOfType<PropellerMotionSFX>().renderer1.enabled);
+		Assert.True(pb.lightsAndFlares.redNavLightL.enabled);
+		Assert.Equal(0.05f + (0.25f - 0.05f) * 0.005f * pb.dynamics.throttle * 100, Object.FindObjectOfType<OldAfterBurnerSFX>().GetComponent<ParticleSystem>().startSpeed, 4);
+		bool strobe = false;
+		for (int i = 0; i < 90; i++) { Play.Do("run 1"); strobe |= pb.lightsAndFlares.strobeFuseTopFlare.enabled; }
+		Assert.True(strobe);
 		Assert.NotEqual(0, pb.soundEffects.prop.aSource.panStereo + pb.soundEffects.prop.aSource.spatialBlend);
 		Vector3 flap = pb.parts.flapl_part.transform.localPosition;
 		Play.Do("key LeftBracket 40", "run 30");
