@@ -53,7 +53,7 @@ public static class Player
 			case "touch":
 				Host.Touches(Enumerable.Range(0, (w.Length - 1) / 4).Select(i => new Touch
 				{
-					fingerId = i, phase = TouchPhase.Moved,
+					phase = TouchPhase.Moved,
 					position = new Vector2(F(w[1 + 4 * i]), F(w[2 + 4 * i])),
 					deltaPosition = new Vector2(F(w[3 + 4 * i]), F(w[4 + 4 * i])),
 				}).ToArray());

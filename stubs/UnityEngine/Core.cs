@@ -35,7 +35,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) => Host.Destroy(obj);
-		public static void Destroy(Object obj, float t) => Host.Destroy(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -73,7 +72,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform => (Transform)components[0];
-		public GameObject gameObject => this;
 		public bool activeSelf => m_IsActive;
 		public bool activeInHierarchy => m_IsActive && (transform.parent == null ? inScene : transform.parent.gameObject.activeInHierarchy);
 		public void SetActive(bool value)
@@ -144,7 +142,6 @@ namespace UnityEngine
 			get => m_Enabled;
 			set { if (m_Enabled == value) return; m_Enabled = value; Host.EnabledChanged(this); }
 		}
-		public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
 		internal virtual void OnEnableInternal() { }
 	}
 
@@ -153,17 +150,14 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, null, false), methodName);
 		public void StopCoroutine(string methodName) => Host.coroutines.RemoveAll(c => c.owner == this && c.methodName == methodName);
-		public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
-		public void Invoke(string methodName, float time) => Host.invokes.Add(new Host.Invoker { owner = this, method = methodName, next = Time.time + time, rate = -1 });
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Host.Invoker { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
 		public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
 	public enum Space { World = 0, Self = 1 }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		[SerializeField] internal Vector3 m_LocalPosition;
 		[SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -191,9 +185,6 @@ namespace UnityEngine
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
 		public Transform root => m_Parent == null ? this : m_Parent.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public Transform parent { get => m_Parent; set => SetParent(value, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays = true)
@@ -233,8 +224,6 @@ namespace UnityEngine
 			rotation = q * rotation;
 		}
 		public void LookAt(Vector3 worldPosition) { if (worldPosition != position) rotation = Quaternion.LookRotation(worldPosition - position, Vector3.up); }
-		public void LookAt(Transform target) => LookAt(target.position);
-		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
 	}
 
 	public class RectTransform : Transform

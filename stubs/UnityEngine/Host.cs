@@ -335,7 +335,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-			Input.BeginFrame();
 			Time.frameCount++;
 			Time.realtimeSinceStartup += dt;
 			Time.unscaledDeltaTime = dt;
@@ -358,7 +357,7 @@ namespace UnityEngine
 			foreach (Invoker i in invokes.ToArray())
 			{
 				if (!invokes.Contains(i) || Time.time < i.next || Object.IsNull(i.owner) || !i.owner.go.activeInHierarchy) continue;
-				if (i.rate > 0) i.next += Math.Max(i.rate, Time.time - i.next); else invokes.Remove(i);
+				i.next += i.rate;
 				Call(i.owner, i.method, null);
 			}
 			RunCoroutines(false);
@@ -383,6 +382,6 @@ namespace UnityEngine
 	}
 	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } public float progress => isDone ? 1 : 0; }
+	public class AsyncOperation : YieldInstruction { public bool isDone { get; internal set; } }
 	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 }

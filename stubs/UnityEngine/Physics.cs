@@ -34,7 +34,6 @@ namespace UnityEngine
 			set { if (Root == this) m_Velocity = value; }
 		}
 		public Vector3 angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
-		public Vector3 position => transform.position;
 		public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => Root.Apply(f, transform.position, mode);
 		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) => Root.Apply(f, position, mode);
 		void Apply(Vector3 f, Vector3 point, ForceMode mode)
@@ -135,17 +134,13 @@ namespace UnityEngine
 		public Vector3 relativeVelocity { get; internal set; }
 		public Collider collider { get; internal set; }
 		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
-		public Rigidbody rigidbody => collider.attachedRigidbody;
 	}
 
 	public struct RaycastHit
 	{
 		public float distance { get; set; }
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform => collider?.transform;
 	}
 
 	public struct Ray
@@ -156,11 +151,7 @@ namespace UnityEngine
 
 	public struct JointLimits
 	{
-		public float min { get; set; }
-		public float max { get; set; }
-		public float bounciness { get; set; }
 		public float bounceMinVelocity { get; set; }
-		public float contactDistance { get; set; }
 	}
 	public class HingeJoint : Component
 	{
@@ -250,7 +241,6 @@ namespace UnityEngine
 				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				Bounds b = c.bounds;
 				float tmin = float.MinValue, tmax = float.MaxValue;
-				int axisHit = 0;
 				for (int i = 0; i < 3; i++)
 				{
 					float o = i == 0 ? ray.origin.x : i == 1 ? ray.origin.y : ray.origin.z;
@@ -258,13 +248,12 @@ namespace UnityEngine
 					float lo = i == 0 ? b.min.x : i == 1 ? b.min.y : b.min.z, hi = i == 0 ? b.max.x : i == 1 ? b.max.y : b.max.z;
 					if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) tmin = float.MaxValue; continue; }
 					float t1 = (lo - o) / d, t2 = (hi - o) / d;
-					if (Math.Min(t1, t2) > tmin) { tmin = Math.Min(t1, t2); axisHit = i; }
+					tmin = Math.Max(tmin, Math.Min(t1, t2));
 					tmax = Math.Min(tmax, Math.Max(t1, t2));
 				}
 				if (tmin > tmax || tmin < 0 || tmin > best) continue;
 				best = tmin; hit = true;
-				Vector3 n = axisHit == 0 ? Vector3.right : axisHit == 1 ? Vector3.up : Vector3.forward;
-				hitInfo = new RaycastHit { distance = tmin, point = ray.origin + ray.direction * tmin, collider = c, normal = Vector3.Dot(n, ray.direction) > 0 ? -n : n };
+				hitInfo = new RaycastHit { distance = tmin, point = ray.origin + ray.direction * tmin, collider = c };
 			}
 			return hit;
 		}

@@ -36,7 +36,6 @@ namespace UnityEngine
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
@@ -53,10 +52,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
-		public static bool anyKey => held.Count > 0;
 		public static bool anyKeyDown => held.Any(k => !before.Contains(k)) || click;
 		internal static IEnumerable<KeyCode> KeysDown => held.Where(k => !before.Contains(k));
-		public static bool GetMouseButtonDown(int button) => button == 0 && click;
 		public static int touchCount => frameTouches.Length;
 		public static Touch[] touches => frameTouches.ToArray();
 		public static Touch GetTouch(int index) => frameTouches[index];
@@ -64,7 +61,6 @@ namespace UnityEngine
 		internal static bool clicked => click;
 
 		internal static void Reset() { held.Clear(); before.Clear(); frameTouches = new Touch[0]; click = false; acceleration = Vector3.zero; mousePosition = Vector3.zero; }
-		internal static void BeginFrame() { }
 		internal static void EndFrame() { before = new HashSet<KeyCode>(held); frameTouches = new Touch[0]; click = false; }
 		internal static void Press(KeyCode k) => held.Add(k);
 		internal static void Release(KeyCode k) => held.Remove(k);

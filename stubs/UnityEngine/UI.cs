@@ -11,9 +11,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	/// <summary>A listener set up in the scene, as the editor saves it: target, method name and a fixed argument.</summary>
 	[Serializable]
 	public class PersistentCall
@@ -38,16 +35,12 @@ namespace UnityEngine.Events
 	[Serializable]
 	public class UnityEvent : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction> actions = new List<UnityAction>();
-		public void AddListener(UnityAction call) => actions.Add(call);
-		public void Invoke() { InvokePersistent(null); foreach (UnityAction a in actions.ToArray()) a(); }
+		public void Invoke() => InvokePersistent(null);
 	}
 	[Serializable]
 	public class UnityEvent<T0> : UnityEventBase
 	{
-		[NonSerialized] List<UnityAction<T0>> actions = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) => actions.Add(call);
-		public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (UnityAction<T0> a in actions.ToArray()) a(arg0); }
+		public void Invoke(T0 arg0) => InvokePersistent(arg0);
 	}
 }
 
@@ -131,7 +124,6 @@ namespace UnityEngine.UI
 		public virtual Color color { get => m_Color; set => m_Color = value; }
 		/// <summary>Where a cross-fade leaves the canvas colour (the graphic's own colour is left as it is).</summary>
 		public Color canvasColor = Color.white;
-		public RectTransform rectTransform => transform as RectTransform;
 		public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => canvasColor = targetColor;
 	}
 	public class Image : Graphic
