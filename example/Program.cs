@@ -87,7 +87,7 @@ public static class Player
 		var s = new System.Text.StringBuilder();
 		s.AppendLine(string.Format(CultureInfo.InvariantCulture, "--- frame {0}, time {1:F2}s, timeScale {2}, scene {3}", Time.frameCount, Time.time, Time.timeScale, Host.loadedScene));
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType(typeof(Text)))
-			if (t.text != "") s.AppendLine("text " + t.name + ": " + t.text.Replace("\n", " ") + (t.color.a < 0.99f ? string.Format(CultureInfo.InvariantCulture, " [alpha {0:F2}]", t.color.a) : ""));
+			if (t.text != "" && Shown(t.transform)) s.AppendLine("text " + t.name + ": " + t.text.Replace("\n", " ") + (t.color.a < 0.99f ? string.Format(CultureInfo.InvariantCulture, " [alpha {0:F2}]", t.color.a) : ""));
 		foreach (string g in Host.gui) s.AppendLine("gui " + g);
 		s.AppendLine("roots: " + string.Join(", ", Host.Roots().Select(g => g.name)));
 		if (PlaneBody.com != null)
@@ -101,6 +101,9 @@ public static class Player
 		if (CameraController.cc != null) s.AppendLine("camera: " + CameraController.cc.cameraMode);
 		return s.ToString();
 	}
+
+	/// <summary>Not inside a panel shrunk to nothing.</summary>
+	static bool Shown(Transform t) => t == null || !(t is RectTransform rt && rt.sizeDelta == Vector2.zero) && Shown(t.parent);
 
 	public static void Main(string[] args)
 	{
