@@ -207,7 +207,7 @@ namespace UnityEngine
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
 			Type t = v.GetType();
-			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+			if (t.IsValueType || v is string) return v;
 			if (v is Array a)
 			{
 				var copy = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -220,7 +220,7 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(CopyValue(item, map));
 				return copy;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false))
+			if (t.IsSerializable)
 			{
 				object copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
 					? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);

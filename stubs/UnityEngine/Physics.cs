@@ -70,13 +70,17 @@ namespace UnityEngine
 		internal void Touch(List<(Vector3 normal, float depth, Vector3 point)> contacts)
 		{
 			Vector3 push = Vector3.zero;
+			foreach (var (n, depth, _) in contacts)
+			{
+				Vector3 p = n * depth;
+				push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
+			}
 			var total = new float[contacts.Count];
 			for (int round = 0; round < 16; round++)
 				for (int i = 0; i < contacts.Count; i++)
 				{
-					var (n, depth, point) = contacts[i];
-					Vector3 p = n * depth, turn = Vector3.Cross(point - transform.position, n);
-					push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
+					var (n, _, point) = contacts[i];
+					Vector3 turn = Vector3.Cross(point - transform.position, n);
 					float next = Math.Max(0, total[i] - Vector3.Dot(PointVelocity(point), n) / (1 / totalMass + turn.sqrMagnitude / inertia));
 					float change = next - total[i];
 					total[i] = next;
@@ -185,8 +189,7 @@ namespace UnityEngine
 			var roots = bodies.Where(b => !b.isKinematic && b.Root == b).ToList();
 			foreach (Rigidbody root in roots) root.Step(bodies.Where(b => b.Root == root).ToList(), dt);
 			var colliders = live.OfType<Collider>().Where(c => c.enabled).ToList();
-			var now = new HashSet<(Collider, Collider)>();
-			var velocities = new Dictionary<(Collider, Collider), Vector3>();
+			var now = new Dictionary<(Collider, Collider), Vector3>();
 			foreach (Rigidbody root in roots)
 			{
 				Vector3 impact = root.velocity;
@@ -200,8 +203,7 @@ namespace UnityEngine
 						Vector3 overlap = Vector3.Min(a.max, b.max) - Vector3.Max(a.min, b.min);
 						if (overlap.x < -Skin || overlap.y < -Skin || overlap.z < -Skin) continue;
 						var key = c.id < o.id ? (c, o) : (o, c);
-						if (!now.Add(key)) continue;
-						velocities[key] = (c.id < o.id ? 1 : -1) * (impact - (other != null ? other.velocity : Vector3.zero));
+						if (!now.TryAdd(key, (c.id < o.id ? 1 : -1) * (impact - (other != null ? other.velocity : Vector3.zero)))) continue;
 						if (c.isTrigger || o.isTrigger) continue;
 						int axis = overlap.x < overlap.y ? (overlap.x < overlap.z ? 0 : 2) : (overlap.y < overlap.z ? 1 : 2);
 						Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
@@ -212,9 +214,9 @@ namespace UnityEngine
 					}
 				if (touches.Count > 0) root.Touch(touches);
 			}
-			foreach (var key in now) Notify(key, contacts.Contains(key) ? "Stay" : "Enter", velocities[key]);
-			foreach (var key in contacts.Where(k => !now.Contains(k)).ToList()) Notify(key, "Exit", Vector3.zero);
-			contacts = now;
+			foreach (var pair in now) Notify(pair.Key, contacts.Contains(pair.Key) ? "Stay" : "Enter", pair.Value);
+			foreach (var key in contacts.Where(k => !now.ContainsKey(k)).ToList()) Notify(key, "Exit", Vector3.zero);
+			contacts = new HashSet<(Collider, Collider)>(now.Keys);
 		}
 		static void Notify((Collider a, Collider b) pair, string phase, Vector3 relative)
 		{
