@@ -52,7 +52,7 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => !held.Contains(key) && before.Contains(key);
-		public static bool anyKeyDown => held.Any(k => !before.Contains(k)) || click;
+		public static bool anyKeyDown => KeysDown.Any() || click;
 		internal static IEnumerable<KeyCode> KeysDown => held.Where(k => !before.Contains(k));
 		public static int touchCount => frameTouches.Length;
 		public static Touch[] touches => frameTouches.ToArray();
