@@ -18,7 +18,7 @@ public static class Player
 			int eq = arg.IndexOf('=');
 			if (eq < 0) continue;
 			string key = arg.Substring(0, eq), value = arg.Substring(eq + 1);
-			if (key == "QUALITY") Host.qualityLevel = int.Parse(value);
+			if (key == "QUALITY") { if (int.TryParse(value, out int level)) Host.qualityLevel = level; }
 			else PlayerPrefs.SetString(key, value);
 		}
 		UnityEngine.Object.Instantiate(Resources.Load("Load/LoadLevel"));
@@ -102,8 +102,8 @@ public static class Player
 		return s.ToString();
 	}
 
-	/// <summary>Not inside a panel shrunk to nothing.</summary>
-	static bool Shown(Transform t) => t == null || !(t is RectTransform rt && rt.sizeDelta == Vector2.zero) && Shown(t.parent);
+	/// <summary>Not inside a panel shrunk to nothing (a root is no panel).</summary>
+	static bool Shown(Transform t) => t == null || t.parent == null || !(t is RectTransform rt && rt.sizeDelta == Vector2.zero) && Shown(t.parent);
 
 	public static void Main(string[] args)
 	{

@@ -46,15 +46,17 @@ public class JobTests
 	[Fact]
 	public void InstrumentsAndHud()
 	{
-		PlaneBody pb = Play.Fly();
+		PlaneBody pb = Play.Fly(Content.ToyLand, "QUALITY=high");
+		Assert.Equal(3, QualitySettings.GetQualityLevel());
 		pb.transform.position += Vector3.up * 60;
 		Play.Do("run 10");
 		Assert.Contains("STALLING", Text("Info Label"));
 		Play.Do("key N 2", "key B 2", "key Equals 45", "run 150");
-		Assert.Matches(@"^Speed: \d+ mph$", Text("Speed Text"));
-		Assert.Equal("Alt: " + Mathf.Round(pb.metrics.altitude) + " ft", Text("Altitude Text"));
-		Assert.Matches(@"^Compass: \d+ ° (N|NE|E|SE|S|SW|W|NW)$", Text("Compass Text"));
-		Assert.Matches(@"^Horizon: \d+ °$", Text("Horizon Text"));
+		string print = Player.Print();
+		Assert.Matches(@"(?m)^text Speed Text: Speed: \d+ mph\r?$", print);
+		Assert.Contains("text Altitude Text: Alt: " + Mathf.Round(pb.metrics.altitude) + " ft", print);
+		Assert.Matches(@"(?m)^text Compass Text: Compass: \d+ ° (N|NE|E|SE|S|SW|W|NW)\r?$", print);
+		Assert.Matches(@"(?m)^text Horizon Text: Horizon: \d+ °\r?$", print);
 		Assert.Equal(pb.dynamics.throttle / 2, InputGUI.com.throttleScrollbar.value, 3);
 		Play.Do("key C 1", "run 2");
 		Assert.Contains("Manual Camera", Text("Info Label"));
@@ -174,8 +176,10 @@ public class JobTests
 		Play.Do("key Escape 1", "run 30");
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(pb.soundEffects.prop.aSource.isPlaying);
-		Assert.NotEqual(Vector2.zero, InputGUI.com.pausePanel.sizeDelta);
-		Play.Do("send InputGUI _PauseTransitionMainMenuToSettings", "run 60");
+		Assert.Contains("text Pause Panel Title", Player.Print());
+		Play.Do("click Settings", "run 60");
+		Assert.DoesNotContain("text Pause Panel Title", Player.Print());
+		Assert.Contains("text Settings Panel Title", Player.Print());
 		Assert.False(InputGUI.com.pausePanel.gameObject.activeSelf);
 		Assert.True(InputGUI.com.settingsPanel.gameObject.activeSelf);
 		InputGUI.com.inputSensitivityButton.value = 0.3f;
