@@ -96,6 +96,9 @@ public class JobTests
 		Play.Do("key B 2", "run 60");
 		Assert.False(InputGUI.com.isBraking);
 		Assert.True(pb.metrics.mph > 5, "rolling at " + pb.metrics.mph);
+		float rolling = pb.metrics.mph;
+		Play.Do("key N 2", "key B 2", "run 150");
+		Assert.True(pb.metrics.mph < rolling / 2, "braked from " + rolling + " to " + pb.metrics.mph);
 		Play.NoErrors();
 	}
 
@@ -341,6 +344,8 @@ public class JobTests
 		Assert.Same(BakeReflectionProbe.com.probe.texture, building.GetTexture("_Cube"));
 		Assert.Equal(-0.75f, building.mainTexture.mipMapBias);
 		Assert.Equal(0.75f, pb.materials[0].mat.GetFloat("_Glossiness"));
+		Assert.Equal(0.5f, pb.materials[0].mat.GetFloat("_Metallic"));
+		Assert.Same(pb.materials[0].mainTex, pb.materials[0].mat.GetTexture("_EmissionMap"));
 		Assert.Equal("Legacy Shaders/Transparent/VertexLit", pb.materials[2].mat.shader.name);
 		Play.NoErrors();
 	}

@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics (UnityEngine: Rigidbody, Collider, BoxCollider, CapsuleCollider, Collision,
 // RaycastHit, Physics, HingeJoint). Plain: bodies integrate forces, gravity and drag each fixed step;
-// a Rigidbody under another moves with its root body as one; colliders are axis-aligned boxes.
+// a Rigidbody under another moves with its root body as one (a wheel that touches slows it by its angular
+// drag); colliders are axis-aligned boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,16 +49,16 @@ namespace UnityEngine
 
 		internal void Step(List<Rigidbody> members, float dt)
 		{
-			float m = 0, d = 0, ad = 0, inertia = 0;
+			float m = 0, d = 0, inertia = 0;
 			foreach (Rigidbody b in members)
 			{
-				m += b.mass; d += b.drag; ad += b.angularDrag;
+				m += b.mass; d += b.drag;
 				inertia += b.mass * (1 + (b.transform.position - transform.position).sqrMagnitude);
 			}
 			totalMass = m; this.inertia = inertia;
 			Vector3 v = (m_Velocity + force / m * dt + deltaV) * Mathf.Clamp01(1 - d * dt);
 			m_Velocity = v + (useGravity ? Physics.gravity * dt : Vector3.zero);
-			Vector3 w = (m_AngularVelocity + (torque * dt + deltaW) / inertia) * Mathf.Clamp01(1 - ad * dt);
+			Vector3 w = (m_AngularVelocity + (torque * dt + deltaW) / inertia) * Mathf.Clamp01(1 - angularDrag * dt);
 			m_AngularVelocity = Vector3.ClampMagnitude(w, maxAngularVelocity);
 			force = torque = deltaV = deltaW = Vector3.zero;
 			transform.position += m_Velocity * dt;
@@ -66,11 +67,13 @@ namespace UnityEngine
 			foreach (Rigidbody b in members) if (b != this) b.m_AngularVelocity *= Mathf.Clamp01(1 - b.angularDrag * dt);
 		}
 		/// <summary>Pushed out of the surfaces it touches: each touching point gets the impulse that stops it going in, for the
-		/// body's mass and inertia; a few rounds over all contacts, each contact's total kept at zero or more, so their order does not matter.</summary>
-		internal void Touch(List<(Vector3 normal, float depth, Vector3 point)> contacts)
+		/// body's mass and inertia; a few rounds over all contacts, each contact's total kept at zero or more, so their order does not matter.
+		/// Then each touching wheel's angular drag slows the body along its forward direction: the ground gives back the spin the
+		/// drag takes from the wheel (a wheel of mass m rolling at v: impulse m * v * drag * dt), up to what grip gives for its load.</summary>
+		internal void Touch(List<(Vector3 normal, float depth, Vector3 point, Rigidbody wheel)> contacts, float dt)
 		{
 			Vector3 push = Vector3.zero;
-			foreach (var (n, depth, _) in contacts)
+			foreach (var (n, depth, _, _) in contacts)
 			{
 				Vector3 p = n * depth;
 				push = new Vector3(Math.Abs(p.x) > Math.Abs(push.x) ? p.x : push.x, Math.Abs(p.y) > Math.Abs(push.y) ? p.y : push.y, Math.Abs(p.z) > Math.Abs(push.z) ? p.z : push.z);
@@ -79,7 +82,7 @@ namespace UnityEngine
 			for (int round = 0; round < 16; round++)
 				for (int i = 0; i < contacts.Count; i++)
 				{
-					var (n, _, point) = contacts[i];
+					var (n, _, point, _) = contacts[i];
 					Vector3 turn = Vector3.Cross(point - transform.position, n);
 					float next = Math.Max(0, total[i] - Vector3.Dot(PointVelocity(point), n) / (1 / totalMass + turn.sqrMagnitude / inertia));
 					float change = next - total[i];
@@ -87,6 +90,17 @@ namespace UnityEngine
 					m_Velocity += n * (change / totalMass);
 					m_AngularVelocity += turn * (change / inertia);
 				}
+			var load = new Dictionary<Rigidbody, (float normal, Vector3 point)>();
+			for (int i = 0; i < contacts.Count; i++)
+				if (contacts[i].wheel is Rigidbody wheel) load[wheel] = (load.GetValueOrDefault(wheel).normal + total[i], contacts[i].point);
+			foreach (var (wheel, (normal, point)) in load)
+			{
+				Vector3 forward = transform.forward, turn = Vector3.Cross(point - transform.position, forward);
+				float rolling = wheel.mass * Vector3.Dot(PointVelocity(point), forward) * Mathf.Clamp01(wheel.angularDrag * dt);
+				float impulse = Mathf.Clamp(rolling, -Physics.Grip * normal, Physics.Grip * normal);
+				m_Velocity -= forward * (impulse / totalMass);
+				m_AngularVelocity -= turn * (impulse / inertia);
+			}
 			transform.position += push;
 		}
 		internal void Roll(Rigidbody root, float radius)
@@ -168,6 +182,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static int solverIterationCount = 6;
 		const float Skin = 0.02f;
+		internal const float Grip = 0.6f;
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 		internal static void Reset() { contacts.Clear(); solverIterationCount = 6; }
 
@@ -193,7 +208,7 @@ namespace UnityEngine
 			foreach (Rigidbody root in roots)
 			{
 				Vector3 impact = root.velocity;
-				var touches = new List<(Vector3, float, Vector3)>();
+				var touches = new List<(Vector3, float, Vector3, Rigidbody)>();
 				foreach (Collider c in colliders.Where(c => c.attachedRigidbody?.Root == root).ToList())
 					foreach (Collider o in colliders)
 					{
@@ -209,10 +224,11 @@ namespace UnityEngine
 						Vector3 n = axis == 0 ? Vector3.right : axis == 1 ? Vector3.up : Vector3.forward;
 						if (Vector3.Dot(a.center - b.center, n) < 0) n = -n;
 						float depth = Math.Max(0, axis == 0 ? overlap.x : axis == 1 ? overlap.y : overlap.z);
-						touches.Add((n, depth, (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f));
-						if (c.attachedRigidbody != root) c.attachedRigidbody.Roll(root, a.extents.y);
+						Rigidbody wheel = c.attachedRigidbody != root ? c.attachedRigidbody : null;
+						touches.Add((n, depth, (Vector3.Max(a.min, b.min) + Vector3.Min(a.max, b.max)) * 0.5f, wheel));
+						wheel?.Roll(root, a.extents.y);
 					}
-				if (touches.Count > 0) root.Touch(touches);
+				if (touches.Count > 0) root.Touch(touches, dt);
 			}
 			foreach (var pair in now) Notify(pair.Key, contacts.Contains(pair.Key) ? "Stay" : "Enter", pair.Value);
 			foreach (var key in contacts.Where(k => !now.ContainsKey(k)).ToList()) Notify(key, "Exit", Vector3.zero);

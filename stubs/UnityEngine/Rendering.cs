@@ -79,7 +79,17 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 		internal static List<string> ids = new List<string>();
-		public static Shader Find(string name) => shaders.TryGetValue(name, out var s) ? s : shaders[name] = new Shader { name = name };
+		/// <summary>The properties that the built-in shaders the game finds by name declare (only those that it asks about).</summary>
+		static readonly Dictionary<string, string[]> declared = new Dictionary<string, string[]>
+		{
+			["Standard"] = new[] { "_MainTex", "_BumpMap", "_EmissionMap", "_Metallic", "_Glossiness" },
+			["Standard (Specular setup)"] = new[] { "_MainTex", "_BumpMap", "_EmissionMap", "_Glossiness" },
+			["Legacy Shaders/Diffuse"] = new[] { "_MainTex" },
+			["Legacy Shaders/Reflective/Diffuse"] = new[] { "_MainTex" },
+			["Legacy Shaders/Transparent/VertexLit"] = new[] { "_MainTex" },
+		};
+		[NonSerialized] internal string[] properties = new string[0];
+		public static Shader Find(string name) => shaders.TryGetValue(name, out var s) ? s : shaders[name] = new Shader { name = name, properties = declared.GetValueOrDefault(name, new string[0]) };
 		public static int PropertyToID(string name) { int i = ids.IndexOf(name); if (i < 0) { ids.Add(name); i = ids.Count - 1; } return i; }
 	}
 
@@ -91,7 +101,7 @@ namespace UnityEngine
 		internal Material Copy(string newName) => new Material(shader) { name = newName, props = new Dictionary<string, object>(props) };
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public bool HasProperty(string name) => props.ContainsKey(name);
+		public bool HasProperty(string name) => shader != null && Array.IndexOf(shader.properties, name) >= 0;
 		public void SetFloat(string name, float value) => props[name] = value;
 		public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float f ? f : 0;
 		public void SetColor(string name, Color value) => props[name] = value;
