@@ -64,6 +64,8 @@ public static class Player
 				Host.Step(1);
 				break;
 			case "mouse": Host.Click(F(w[1]), F(w[2])); Host.Step(1); break;
+			case "mousemove": Host.MoveMouse(F(w[1]), F(w[2])); Host.Step(1); break;
+			case "wheel": Host.Wheel(F(w[1])); Host.Step(1); break;
 			case "pref": PlayerPrefs.SetString(w[1], rest(2)); break;
 			case "print": Console.Write(Print()); break;
 			case "quit": return false;
@@ -98,7 +100,7 @@ public static class Player
 				pb.engine.is_ok ? (pb.engine.ignitionOn ? "on" : "off") : "failed", InputGUI.com != null && InputGUI.com.isBraking ? "on" : "off",
 				pb.landingGear.landingGearOn ? "down" : "up", pb.dynamics.planeIsLanded));
 		}
-		if (CameraController.cc != null) s.AppendLine("camera: " + CameraController.cc.cameraMode);
+		if (CameraController.cc != null) s.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera: {0} fov {1:F1} at {2}", CameraController.cc.cameraMode, CameraController.cc.cam.fieldOfView, CameraController.cc.cam.transform.position));
 		return s.ToString();
 	}
 

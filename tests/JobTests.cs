@@ -150,6 +150,9 @@ public class JobTests
 		float fov = cc.cam.fieldOfView;
 		Play.Do("touch 400 270 -20 0 560 270 20 0");
 		Assert.True(cc.cam.fieldOfView < fov);
+		fov = cc.cam.fieldOfView;
+		Play.Do("wheel 2");
+		Assert.Equal(fov - 5, cc.cam.fieldOfView, 3);
 		Vector3 manual = cc.targets.chaseManual.localPosition;
 		for (int i = 0; i < 10; i++) Play.Do("touch 480 270 30 10");
 		Assert.NotEqual(manual, cc.targets.chaseManual.localPosition);

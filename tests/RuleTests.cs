@@ -294,6 +294,11 @@ public class RuleTests
 		Assert.Equal(0.001f, pb.dynamics.throttle, 3);
 		Play.Do("key T 20");
 		Assert.True(pb.dynamics.throttle > 0.2f);
+		Play.Do("send InputGUI ClickedRestartLevel", "run 400", "click First Calibration OK", "run 60", "key N 2", "key Equals 20");
+		pb = PlaneBody.com;
+		Assert.Equal(0.001f, pb.dynamics.throttle, 3);
+		Play.Do("key T 20");
+		Assert.True(pb.dynamics.throttle > 0.2f, "the rebound key answers after a restart");
 		Play.Do("send InputGUI ResetCInput", "key Equals 20");
 		Assert.True(pb.dynamics.throttle > 0.5f);
 	}

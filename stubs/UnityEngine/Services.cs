@@ -47,7 +47,12 @@ namespace UnityEngine
 		static HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
 		static Touch[] frameTouches = new Touch[0];
 		static bool click;
+		static Vector2 mouseMove;
 		public static Vector3 acceleration { get; internal set; }
+		public static Vector2 mouseScrollDelta { get; internal set; }
+		/// <summary>"Mouse X" / "Mouse Y": this frame's mouse movement, "Mouse ScrollWheel": its wheel turn (0.1 a pixel, 0.1 a notch).</summary>
+		public static float GetAxis(string axisName) =>
+			axisName == "Mouse X" ? mouseMove.x * 0.1f : axisName == "Mouse Y" ? mouseMove.y * 0.1f : axisName == "Mouse ScrollWheel" ? mouseScrollDelta.y * 0.1f : 0;
 		public static Vector3 mousePosition { get; internal set; }
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => held.Contains(key) && !before.Contains(key);
@@ -60,12 +65,13 @@ namespace UnityEngine
 		public static string[] GetJoystickNames() => new string[0];
 		internal static bool clicked => click;
 
-		internal static void Reset() { held.Clear(); before.Clear(); frameTouches = new Touch[0]; click = false; acceleration = Vector3.zero; mousePosition = Vector3.zero; }
-		internal static void EndFrame() { before = new HashSet<KeyCode>(held); frameTouches = new Touch[0]; click = false; }
+		internal static void Reset() { held.Clear(); before.Clear(); frameTouches = new Touch[0]; click = false; acceleration = Vector3.zero; mousePosition = Vector3.zero; mouseMove = mouseScrollDelta = Vector2.zero; }
+		internal static void EndFrame() { before = new HashSet<KeyCode>(held); frameTouches = new Touch[0]; click = false; mouseMove = mouseScrollDelta = Vector2.zero; }
 		internal static void Press(KeyCode k) => held.Add(k);
 		internal static void Release(KeyCode k) => held.Remove(k);
 		internal static void SetTouches(Touch[] t) => frameTouches = t;
 		internal static void Click(Vector2 screenPoint) { mousePosition = screenPoint; click = true; }
+		internal static void MoveMouse(Vector2 delta) { mouseMove = delta; mousePosition += (Vector3)delta; }
 		internal static void MouseClickTargets()
 		{
 			if (!click || Camera.main == null) return;
@@ -83,6 +89,10 @@ namespace UnityEngine
 		public static void Touches(params Touch[] touches) => Input.SetTouches(touches);
 		/// <summary>A mouse click in the next frame at a GUI point (origin top left, as IMGUI rects).</summary>
 		public static void Click(float x, float y) => Input.Click(new Vector2(x, Screen.height - y));
+		/// <summary>Mouse movement by (dx, dy) pixels, y up, in the next frame.</summary>
+		public static void MoveMouse(float dx, float dy) => Input.MoveMouse(new Vector2(dx, dy));
+		/// <summary>A wheel turn of that many notches (up is positive) in the next frame.</summary>
+		public static void Wheel(float notches) => Input.mouseScrollDelta = new Vector2(0, notches);
 	}
 
 	public static class PlayerPrefs

@@ -1,6 +1,7 @@
 // Replacement for the cInput input-manager asset (cInput, cGUI), written from the scripts' calls:
 // actions bound to one or two key names, axes built from two actions, rebinding and reset.
-// A key name that is a KeyCode reads the engine stand-in's Input; joystick axes and mouse names read nothing here.
+// A key name that is a KeyCode reads the engine stand-in's Input, a mouse name ("Mouse Left/Right/Up/Down",
+// "Mouse Wheel Up/Down") its mouse movement and wheel; joystick axes read nothing here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,7 @@ using UnityEngine;
 
 public static class cInput
 {
-	class Axis { public string negative, positive; public float sensitivity, gravity, deadzone, value; }
+	class Axis { public string negative, positive; public float sensitivity, gravity, deadzone, value, mouse; }
 
 	static Dictionary<string, string[]> keys = new Dictionary<string, string[]>(), defaults = new Dictionary<string, string[]>();
 	static Dictionary<string, Axis> axes = new Dictionary<string, Axis>();
@@ -23,10 +24,11 @@ public static class cInput
 		waitingAction = null; tickFrame = -1; lastTick = 0;
 	}
 
+	/// <summary>The action's default binding; a binding the player chose stays until ResetInputs.</summary>
 	public static void SetKey(string action, string primary, string secondary = "")
 	{
-		keys[action] = new[] { primary, secondary };
-		if (!defaults.ContainsKey(action)) defaults[action] = new[] { primary, secondary };
+		defaults[action] = new[] { primary, secondary };
+		if (!keys.ContainsKey(action)) keys[action] = new[] { primary, secondary };
 	}
 	public static void SetAxis(string axis, string negative, string positive, float sensitivity, float gravity, float deadzone)
 	{
@@ -41,16 +43,25 @@ public static class cInput
 	static bool Key(string name, Func<KeyCode, bool> test) =>
 		!string.IsNullOrEmpty(name) && Enum.TryParse(name, out KeyCode k) && Enum.IsDefined(typeof(KeyCode), k) && test(k);
 	static bool Held(string action) => keys.TryGetValue(action ?? "", out var k) && k.Any(n => Key(n, Input.GetKey));
+	static float Mouse(string name) => Math.Max(0, name switch
+	{
+		"Mouse Left" => -Input.GetAxis("Mouse X"), "Mouse Right" => Input.GetAxis("Mouse X"),
+		"Mouse Up" => Input.GetAxis("Mouse Y"), "Mouse Down" => -Input.GetAxis("Mouse Y"),
+		"Mouse Wheel Up" => Input.GetAxis("Mouse ScrollWheel"), "Mouse Wheel Down" => -Input.GetAxis("Mouse ScrollWheel"),
+		_ => 0,
+	});
+	static float MouseHeld(string action) => keys.TryGetValue(action ?? "", out var k) ? k.Sum(Mouse) : 0;
 
 	public static bool GetButton(string action) { Tick(); return Held(action); }
 	public static bool GetButtonUp(string action) { Tick(); return keys.TryGetValue(action, out var k) && k.Any(n => Key(n, Input.GetKeyUp)); }
 	public static float GetAxis(string axis)
 	{
 		Tick();
-		return axes.TryGetValue(axis, out Axis a) && Mathf.Abs(a.value) >= a.deadzone ? a.value : 0;
+		return axes.TryGetValue(axis, out Axis a) && Mathf.Abs(a.value + a.mouse) >= a.deadzone ? a.value + a.mouse : 0;
 	}
 
-	/// <summary>Once a frame: takes a pending rebind, and moves each axis towards its held direction or back to 0.</summary>
+	/// <summary>Once a frame: takes a pending rebind, and moves each axis towards its held direction or back to 0;
+	/// the mouse adds this frame's movement, times the axis' sensitivity.</summary>
 	static void Tick()
 	{
 		if (Time.frameCount == tickFrame) return;
@@ -65,6 +76,7 @@ public static class cInput
 		{
 			float target = (Held(a.positive) ? 1 : 0) - (Held(a.negative) ? 1 : 0);
 			a.value = Mathf.MoveTowards(a.value, target, (target != 0 ? a.sensitivity : a.gravity) * dt);
+			a.mouse = (MouseHeld(a.positive) - MouseHeld(a.negative)) * a.sensitivity;
 		}
 	}
 
