@@ -132,7 +132,9 @@ public static class Content
 		root.AddComponent<FlightUnlimitedPlaneSizeTools>();
 
 		// model (layer 8, measured by the size tools)
-		Material body = Mat("Lancer Body"), glass = Mat("Lancer Glass"), inner = Mat("Lancer Interior Glass");
+		Material body = Mat("Lancer Body", "lancer_body"), glass = Mat("Lancer Glass"), inner = Mat("Lancer Interior Glass");
+		var bump = new Texture2D(1, 1) { name = "lancer_bump" };
+		body.SetTexture("_BumpMap", bump);
 		Transform model = Obj("1) 3D Model", t).transform;
 		model.gameObject.layer = 8;
 		GameObject fuselage = Model("Fuselage", model, Vector3.zero, new Vector3(0.6f, 0.6f, 2.6f), body);
@@ -160,7 +162,7 @@ public static class Content
 		pb.parts.leftJoystickWheel = Obj("Joystick Wheel", pb.parts.leftJoystickBar.transform);
 		pb.materials = new[]
 		{
-			new PlaneBodyMaterials { mat = body, description = "Body", shaderSetting = PBShaderPresets.Plane, mainTex = new Texture2D(1, 1) { name = "lancer_body" }, bumpTex = new Texture2D(1, 1) { name = "lancer_bump" } },
+			new PlaneBodyMaterials { mat = body, description = "Body", shaderSetting = PBShaderPresets.Plane, mainTex = (Texture2D)body.mainTexture, bumpTex = bump },
 			new PlaneBodyMaterials { mat = glass, description = "Canopy", shaderSetting = PBShaderPresets.GlassExterior },
 			new PlaneBodyMaterials { mat = inner, description = "Interior Glass", shaderSetting = PBShaderPresets.GlassInterior },
 		};
@@ -261,9 +263,10 @@ public static class Content
 		// engine effects
 		GameObject burner = Obj("Afterburner", t, 0, 0, -1.4f);
 		var ab = burner.AddComponent<AfterBurnerSFX>();
-		ab.flare = Flare("Afterburner Flare", 0, 0, -1.5f);
+		ab.flare = Obj("Afterburner Flare", burner.transform, 0, 0, -0.1f, typeof(LensFlare)).GetComponent<LensFlare>();
 		ab.engineFlameTransform = Obj("Engine Flame", t, 0, 0, -1.45f).transform;
-		Obj("Old Afterburner", t, 0, 0, -1.4f).AddComponent<OldAfterBurnerSFX>().flare = Flare("Old Afterburner Flare", 0, 0, -1.5f);
+		GameObject oldBurner = Obj("Old Afterburner", t, 0, 0, -1.4f);
+		oldBurner.AddComponent<OldAfterBurnerSFX>().flare = Obj("Old Afterburner Flare", oldBurner.transform, 0, 0, -0.1f, typeof(LensFlare)).GetComponent<LensFlare>();
 		return root;
 	}
 
@@ -359,6 +362,7 @@ public static class Content
 		Button("Settings Back", gui.settingsPanel, gui, "_PauseTransitionSettingsToMainMenu");
 		gui.calibrationPanel = Page("Calibration Panel");
 		Button("Calibrate Now", gui.calibrationPanel, gui, "CalibrateAccelerometerNow");
+		Button("Calibration Back", gui.calibrationPanel, gui, "_PauseTransitionCalibrationToSettings");
 		gui.firstCalibrationPanel = Page("First Calibration Panel");
 		Button ok = Button("First Calibration OK", gui.firstCalibrationPanel, gui, "ClickedResume", true);
 		ok.onClick.AddPersistentListener(gui, "EnableMapBounds");
@@ -376,11 +380,15 @@ public static class Content
 		gui.endFlightPanel = Page("End Flight Panel");
 		Button("Restart Flight", gui.endFlightPanel, gui, "_PauseTransitionEndFlightToConfirmRestart");
 		Button("Back To Main Menu", gui.endFlightPanel, gui, "_PauseTransitionEndFlightToConfirmEndFlight");
+		Button("End Flight Back", gui.endFlightPanel, gui, "_PauseTransitionEndFlightToMainMenu");
 		gui.confirmRestartPanel = Page("Confirm Restart Panel");
 		Button("Confirm Restart", gui.confirmRestartPanel, gui, "ClickedRestartLevel");
+		Button("Cancel Restart", gui.confirmRestartPanel, gui, "_PauseTransitionConfirmRestartToEndFlight");
 		gui.confirmEndFlightPanel = Page("Confirm End Flight Panel");
 		Button("Confirm End Flight", gui.confirmEndFlightPanel, gui, "ClickedBackToMainMenu");
+		Button("Cancel End Flight", gui.confirmEndFlightPanel, gui, "_PauseTransitionConfirmEndFlightToEndFlight");
 		gui.statsPanel = Page("Stats Panel");
+		Button("Stats Back", gui.statsPanel, gui, "_PauseTransitionStatsToMainMenu");
 		gui.graphicsPanel = Page("Graphics Panel");
 		var options = gui.graphicsPanel.gameObject.AddComponent<UserGraphicsOptions>();
 		Toggle Option(string name, string method)
@@ -411,9 +419,6 @@ public static class Content
 		settings.skyMaterial = skybox;
 		root.AddComponent<SkyBoxRevolver>().skyboxMat = skybox;
 		Obj("UniStormSystemEditor", root.transform).AddComponent<UniStormWeatherSystem_C>();
-		GameObject clouds = Obj("CloudsToy Mngr", root.transform);
-		clouds.AddComponent<CloudsToy>();
-		clouds.AddComponent<CloudsToyCloudsBridge>().maxCloudMultiplier = 50;
 		mover.rain = Obj("Rain", root.transform, 0, 10, 0).transform;
 		mover.snow = Obj("Snow", root.transform, 0, 10, 0).transform;
 		return root;
@@ -452,6 +457,9 @@ public static class Content
 		map.tileStreams = streams;
 
 		Obj("Control Tower Camera", null, 60, 20, 60).AddComponent<ControlTowerCam>();
+		GameObject clouds = new GameObject("CloudsToy Mngr");
+		clouds.AddComponent<CloudsToy>();
+		clouds.AddComponent<CloudsToyCloudsBridge>().maxCloudMultiplier = 50;
 		Obj("Reflection Probe", null, 0, 10, 0, typeof(ReflectionProbe)).AddComponent<BakeReflectionProbe>();
 		GameObject sun = Obj("Sun", null, 0, 100, 0, typeof(Light));
 		sun.GetComponent<Light>().type = LightType.Directional;
@@ -464,13 +472,17 @@ public static class Content
 			spot.transform.rotation = Quaternion.Euler(0, heading, 0);
 			return new PlaneMoverStartLocations { levelStartLocationCode = code, transform = spot.transform };
 		}
-		mover.startLocations = new[] { Start("RUNWAY", 0, 0, -150, 0), Start("HANGAR", 30, 0, 20, 90), Start("LAKE", 300, 0.05f, 300, 0) };
+		mover.startLocations = new[] { Start("RUNWAY", 0, 0, -150, 0), Start("HANGAR", 30, 0, 20, 90), Start("LAKE", 300, 0, 185, 90) };
 		mover.currentTransform = mover.startLocations[0].transform;
 	}
 
 	static void BuildMission()
 	{
 		BuildToyLand();
+		// the mission's own start: aloft, on the approach to the runway
+		var mover = UnityEngine.Object.FindObjectOfType<PlaneMover>();
+		mover.startLocations = new PlaneMoverStartLocations[0];
+		mover.currentTransform = Obj("Start APPROACH", mover.transform, 0, 30, -350).transform;
 		foreach (string path in new[] { "Prefabs/Planes/AIRPLANE - Lancer H5", "Prefabs/Core/Camera Controller", "Prefabs/Core/UI Camera", "Prefabs/Core/UniStorm FU2K16" })
 			UnityEngine.Object.Instantiate(Resources.Load(path));
 		GameObject Outcome(string name) => Host.Prefab(() => new GameObject("Outcome - " + name));
@@ -490,17 +502,20 @@ public static class Content
 		timer.createIfTimerRunsOut = Outcome("Timer Ran Out"); timer.createIfPlaneCrashes = Outcome("Timer Crash");
 		var landing = m.gameObject.AddComponent<MissionLandingObjective>();
 		landing.bc = Zone("Landing Zone A", 0, 400);
-		landing.otherBCs = new[] { Zone("Landing Zone B", 600, 200) };
+		landing.otherBCs = new[] { Zone("Landing Zone B", 300, 200) };
 		landing.createIfPlaneLandsInPrimaryBC = Outcome("Landed In Primary Zone");
 		landing.createIfPlaneLandsInSecondayBC = Outcome("Landed In Secondary Zone");
 		landing.createIfPlaneLandsOutsideAllBCs = Outcome("Landed Outside All Zones");
 		landing.createIfPlaneCrashes = Outcome("Crashed");
 		landing.timerObjectA = Outcome("Landed Fast"); landing.timerObjectB = Outcome("Landed In Time"); landing.timerObjectC = Outcome("Landed Late");
 		landing.createIfTimerRunsOut = Outcome("Landing Timer Ran Out");
+		landing.useOutcomesBasedOnTimer = true;
+		landing.createAIfTimerIsGreaterThan = 540; landing.createBIfTimerIsGreaterThan = 420; landing.createCIfTimerIsGreaterThan = 0;
 		var limiter = m.gameObject.AddComponent<MissionAltitudeLimiter>();
 		limiter.maxAltitude = 3000;
 		limiter.createIfPlaneExceedsAltitude = Outcome("Too High");
 		var setup = m.gameObject.AddComponent<MissionPlaneSetup>();
+		setup.toggleGearAtStart = true;
 		setup.waitForSeconds = 2;
 		setup.initionOnAfterWait = true;
 		setup.throttleAfterWait = 0.2f;

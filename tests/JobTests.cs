@@ -186,6 +186,13 @@ public class JobTests
 		Play.Do("click Settings", "run 60");
 		Assert.DoesNotContain("text Pause Panel Title", Player.Print());
 		Assert.Contains("text Settings Panel Title", Player.Print());
+		foreach (var (click, title) in new[] { ("Calibrate", "Calibration"), ("Calibration Back", "Settings"), ("Settings Back", "Pause"), ("Stats", "Stats"),
+			("Stats Back", "Pause"), ("End Flight", "End Flight"), ("Restart Flight", "Confirm Restart"), ("Cancel Restart", "End Flight"),
+			("Back To Main Menu", "Confirm End Flight"), ("Cancel End Flight", "End Flight"), ("End Flight Back", "Pause"), ("Settings", "Settings") })
+		{
+			Play.Do("click " + click, "run 60");
+			Assert.Matches("(?m)^text " + title + " Panel Title", Player.Print());
+		}
 		Assert.False(InputGUI.com.pausePanel.gameObject.activeSelf);
 		Assert.True(InputGUI.com.settingsPanel.gameObject.activeSelf);
 		InputGUI.com.inputSensitivityButton.value = 0.3f;
@@ -226,7 +233,7 @@ public class JobTests
 	[Fact]
 	public void LoadingAndNavigation()
 	{
-		Player.Boot("LEVEL_TO_LOAD=Toy Land", "LEVEL_START_LOCATION=HANGAR");
+		Player.Boot("LEVEL_TO_LOAD=Toy Land", "LEVEL_START_LOCATION=LAKE");
 		var loader = Object.FindObjectOfType<FlightUnlimitedLevelLoader>();
 		var stages = new System.Collections.Generic.SortedSet<int>();
 		string loading = "";
@@ -235,7 +242,8 @@ public class JobTests
 		Assert.Contains("Loading Toy Land...", loading);
 		Assert.Equal(Content.ToyLand, Host.loadedScene);
 		Play.Do("click First Calibration OK", "run 60");
-		Vector3 start = GameObject.Find("Start HANGAR").transform.position;
+		Assert.True(PlaneBody.com.engine.is_ok, "the LAKE start is on land");
+		Vector3 start = GameObject.Find("Start LAKE").transform.position;
 		Assert.Equal(start.x + FlightUnlimitedPlaneSizeTools.com.offset.x, PlaneBody.com.transform.position.x, 2);
 		Assert.Equal(start.y + FlightUnlimitedPlaneSizeTools.com.offset.y + 0.01f, PlaneBody.com.transform.position.y, 1);
 		Play.Do("send InputGUI ClickedBackToMainMenu", "run 300");
@@ -254,20 +262,24 @@ public class JobTests
 	public void Missions()
 	{
 		Play.Start("LOAD_MISSION=" + Content.Mission);
-		Play.Do("click First Calibration OK", "run 90");
+		Play.Do("click First Calibration OK", "run 45");
+		PlaneBody pb = PlaneBody.com;
 		Assert.Matches(@"^Timer: 09m \d\ds$", Text("Mission Timer"));
-		Assert.NotNull(GameObject.Find("Outcome - Landed In Primary Zone(Clone)"));
-		Assert.True(PlaneBody.com.engine.ignitionOn);
-		Assert.Equal(PlaneBody.com.transform, GameObject.Find("Banner").transform.parent);
-		Play.Do("key B 2", "key Equals 200");
-		Assert.Equal(1.5f, PlaneBody.com.dynamics.throttle);
+		Assert.False(pb.landingGear.landingGearOn);
+		Play.Do("key B 2", "run 60");
+		Assert.True(pb.engine.ignitionOn);
+		Assert.Equal(pb.transform, GameObject.Find("Banner").transform.parent);
 		Play.Do("send Mission TogglePlanePhysicsLocal", "run 2");
-		Assert.True(global::Mission.physicsPaused && PlaneBody.com.GetComponent<Rigidbody>().isKinematic);
+		Assert.True(global::Mission.physicsPaused && pb.GetComponent<Rigidbody>().isKinematic);
 		Play.Do("send Mission TogglePlanePhysicsLocal", "run 2");
-		Assert.False(global::Mission.physicsPaused || PlaneBody.com.GetComponent<Rigidbody>().isKinematic);
-		Object.FindObjectOfType<MissionPlaneSetup>().toggleGearAtStart = true;
-		Play.Do("send MissionPlaneSetup ToggleGear", "run 40");
-		Assert.False(PlaneBody.com.landingGear.landingGearOn);
+		Assert.False(global::Mission.physicsPaused || pb.GetComponent<Rigidbody>().isKinematic);
+		Play.Do("run 300", "key Minus 15", "run 300", "key G 2", "run 200");
+		Assert.True(pb.landingGear.landingGearOn && !pb.dynamics.anyWheelIsColliding);
+		Assert.DoesNotContain(Host.Roots(), g => g.name.StartsWith("Outcome"));
+		Play.Do("run 400", "key B 2", "run 600");
+		Assert.Equal(new[] { "Outcome - Landed Fast(Clone)" }, Host.Roots().Where(g => g.name.StartsWith("Outcome")).Select(g => g.name));
+		Play.Do("key Equals 200");
+		Assert.Equal(1.5f, pb.dynamics.throttle);
 		Play.Do("send Mission UnlockStarsLocal 2", "send InputGUI ClickedBackToMainMenu", "run 200");
 		Assert.Equal(2, PlayerPrefs.GetInt(Content.MissionKey));
 		Play.NoErrors();
@@ -307,6 +319,9 @@ public class JobTests
 		Assert.Equal(12, sky.realStartTime);
 		Assert.NotSame(probe, BakeReflectionProbe.com.probe.texture);
 		Assert.Equal(RenderSettings.ambientLight, clouds.MainColor);
+		Play.Do("click Events Button", "click Clouds 1", "run 2");
+		Assert.Equal(50, clouds.NumberClouds);
+		Assert.False(InputGUI.com.eventsPanel.activeSelf);
 		float rotation = Object.FindObjectOfType<SkyBoxRevolver>().skyboxMat.GetFloat("_Rotation");
 		Play.Do("run 10");
 		Assert.NotEqual(rotation, Object.FindObjectOfType<SkyBoxRevolver>().skyboxMat.GetFloat("_Rotation"));
@@ -349,6 +364,8 @@ public class JobTests
 		Assert.Equal(0.75f, pb.materials[0].mat.GetFloat("_Glossiness"));
 		Assert.Equal(0.5f, pb.materials[0].mat.GetFloat("_Metallic"));
 		Assert.Same(pb.materials[0].mainTex, pb.materials[0].mat.GetTexture("_EmissionMap"));
+		Assert.Equal(-0.75f, pb.materials[0].mainTex.mipMapBias);
+		Assert.Equal(-0.75f, pb.materials[0].bumpTex.mipMapBias);
 		Assert.Equal("Legacy Shaders/Transparent/VertexLit", pb.materials[2].mat.shader.name);
 		Play.NoErrors();
 	}
@@ -377,6 +394,7 @@ public class JobTests
 		Assert.False(burner.flare.enabled);
 		Play.Do("click Events Button", "click Failure 0", "run 70");
 		Assert.Null(Object.FindObjectOfType<AfterBurnerSFX>());
+		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(LensFlare)), f => f.name.Contains("Afterburner"));
 		Assert.Null(Object.FindObjectOfType<PropellerMotionSFX>());
 		Assert.False(pb.lightsAndFlares.landingSpotlightCentral.activeSelf);
 		Play.NoErrors();

@@ -144,17 +144,23 @@ public class RuleTests
 	[Fact]
 	public void LandingOutcomeByZone()
 	{
-		Mission("LEVEL_START_LOCATION=HANGAR");
-		Play.Do("click First Calibration OK", "run 90");
+		// the mission starts aloft and raises the gear a second after the start: lower it, then set the plane down
+		void SetDown(string zone, float beyond = 0)
+		{
+			Mission();
+			Play.Do("click First Calibration OK", "run 120", "key G 2", "run 60");
+			PlaneBody.com.transform.position = GameObject.Find(zone).transform.position + new Vector3(0, -0.3f, beyond);
+			PlaneBody.com.transform.rotation = Quaternion.identity;
+		}
+		SetDown("Landing Zone B", 150);
+		Play.Do("run 90");
 		Assert.True(Outcome("Landed Outside All Zones"));
-		Mission();
-		PlaneBody.com.transform.position = GameObject.Find("Landing Zone B").transform.position - Vector3.up * 0.3f;
-		Play.Do("click First Calibration OK", "run 90");
+		SetDown("Landing Zone B");
+		Play.Do("run 90");
 		Assert.True(Outcome("Landed In Secondary Zone"));
-		Mission();
-		Object.FindObjectOfType<MissionLandingObjective>().useOutcomesBasedOnTimer = true;
-		global::Mission.com.uiCountdown = 700;
-		Play.Do("click First Calibration OK", "run 90");
+		SetDown("Landing Zone A");
+		global::Mission.com.uiCountdown = 500;
+		Play.Do("run 90");
 		Assert.True(Outcome("Landed In Time"));
 		Assert.False(Outcome("Landed In Primary Zone"));
 		Mission();
