@@ -88,8 +88,8 @@ namespace UnityEngine
 			["Legacy Shaders/Reflective/Diffuse"] = new[] { "_MainTex" },
 			["Legacy Shaders/Transparent/VertexLit"] = new[] { "_MainTex" },
 		};
-		[NonSerialized] internal string[] properties = new string[0];
-		public static Shader Find(string name) => shaders.TryGetValue(name, out var s) ? s : shaders[name] = new Shader { name = name, properties = declared.GetValueOrDefault(name, new string[0]) };
+		internal bool Declares(string property) => declared.TryGetValue(name, out var p) && Array.IndexOf(p, property) >= 0;
+		public static Shader Find(string name) => shaders.TryGetValue(name, out var s) ? s : shaders[name] = new Shader { name = name };
 		public static int PropertyToID(string name) { int i = ids.IndexOf(name); if (i < 0) { ids.Add(name); i = ids.Count - 1; } return i; }
 	}
 
@@ -101,7 +101,7 @@ namespace UnityEngine
 		internal Material Copy(string newName) => new Material(shader) { name = newName, props = new Dictionary<string, object>(props) };
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public bool HasProperty(string name) => shader != null && Array.IndexOf(shader.properties, name) >= 0;
+		public bool HasProperty(string name) => shader != null && shader.Declares(name);
 		public void SetFloat(string name, float value) => props[name] = value;
 		public float GetFloat(string name) => props.TryGetValue(name, out var v) && v is float f ? f : 0;
 		public void SetColor(string name, Color value) => props[name] = value;
