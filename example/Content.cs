@@ -233,7 +233,7 @@ public static class Content
 
 		// lights and flares
 		var lf = pb.lightsAndFlares;
-		LensFlare Flare(string name, float x, float y, float z) => Obj(name, t, x, y, z, typeof(LensFlare)).GetComponent<LensFlare>();
+		LensFlare Flare(string name, float x, float y, float z, Transform parent = null) => Obj(name, parent ?? t, x, y, z, typeof(LensFlare)).GetComponent<LensFlare>();
 		lf.landingSpotlightCentral = Obj("Landing Spotlight Central", t, 0, -0.2f, 1, typeof(Light));
 		lf.landingSpotlightLeft = Obj("Landing Spotlight Left", t, -1, 0, 0.3f, typeof(Light));
 		lf.landingSpotlightRight = Obj("Landing Spotlight Right", t, 1, 0, 0.3f, typeof(Light));
@@ -263,10 +263,10 @@ public static class Content
 		// engine effects
 		GameObject burner = Obj("Afterburner", t, 0, 0, -1.4f);
 		var ab = burner.AddComponent<AfterBurnerSFX>();
-		ab.flare = Obj("Afterburner Flare", burner.transform, 0, 0, -0.1f, typeof(LensFlare)).GetComponent<LensFlare>();
+		ab.flare = Flare("Afterburner Flare", 0, 0, -0.1f, burner.transform);
 		ab.engineFlameTransform = Obj("Engine Flame", t, 0, 0, -1.45f).transform;
 		GameObject oldBurner = Obj("Old Afterburner", t, 0, 0, -1.4f);
-		oldBurner.AddComponent<OldAfterBurnerSFX>().flare = Obj("Old Afterburner Flare", oldBurner.transform, 0, 0, -0.1f, typeof(LensFlare)).GetComponent<LensFlare>();
+		oldBurner.AddComponent<OldAfterBurnerSFX>().flare = Flare("Old Afterburner Flare", 0, 0, -0.1f, oldBurner.transform);
 		return root;
 	}
 
