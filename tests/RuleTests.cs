@@ -91,6 +91,12 @@ public class RuleTests
 		UpdateEvent.com.resourceDirectory = "Missing";
 		Play.Do("key M 2", "run 10");
 		Assert.Equal("tile_near_lod2", GameObject.Find("tile_near").GetComponent<Renderer>().material.mainTexture.name);
+		Play.Do("run 20", "key Escape 1", "run 5");
+		UpdateEvent.com.resourceDirectory = "Tiles";
+		UpdateEvent.com.near = 0;
+		UpdateEvent.com.ForceUpdate();
+		Play.Do("run 70");
+		Assert.Equal("tile_near_lod3", GameObject.Find("tile_near").GetComponent<Renderer>().material.mainTexture.name);
 	}
 
 	[Fact]

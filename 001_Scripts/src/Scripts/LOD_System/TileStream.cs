@@ -104,6 +104,7 @@ public class TileStream : MonoBehaviour {
           material.color = new Color(1, 0, 0);
       }
       else {
+        loadingResources = false;
         yield break;
       }
     }
@@ -137,6 +138,7 @@ public class TileStream : MonoBehaviour {
           material.color = new Color(0, 1, 0);
       }
       else {
+        loadingResources = false;
         yield break;
       }
     }
@@ -169,6 +171,7 @@ public class TileStream : MonoBehaviour {
           gameObject.layer = 14;
       }
       else {
+        loadingResources = false;
         yield break;
       }
     }
