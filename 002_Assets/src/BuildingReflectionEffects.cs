@@ -5,7 +5,6 @@ using UnityScript.Lang;
 [Serializable]
 public class BuildingReflectionEffects : MonoBehaviour
 {
-    public BuildingReflectionEffects() {}
     public Cubemap defaultReflectionMapToUse;
 
     public Color reflectionColor = new Color(0.240f, 0.240f, 0.240f, 1.0f);

@@ -5,7 +5,6 @@ using UnityScript.Lang;
 [Serializable]
 public class LightingLayers : MonoBehaviour
 {
-    public LightingLayers() {}
     public LayerMask standaloneLayers;
     public bool useStandaloneLayersInEditor;
 

@@ -7,7 +7,6 @@ using Boo.Lang;
 [RequireComponent(typeof(ParticleSystem))]
 public class OldAfterBurnerSFX : MonoBehaviour
 {
-    public OldAfterBurnerSFX() {}
     private float speedIncrement;
     public float idleSpeed = 0.05f;
     public float maxSpeed = 0.25f;

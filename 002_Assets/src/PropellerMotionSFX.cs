@@ -4,7 +4,6 @@ using UnityEngine;
 [Serializable]
 public class PropellerMotionSFX : MonoBehaviour
 {
-    public PropellerMotionSFX() {}
     public Renderer renderer1;
     public Renderer renderer2;
     public bool destroyIfEnginesHaveFailed = true;

@@ -6,7 +6,6 @@ using Boo.Lang;
 [Serializable]
 public class FlightUnlimitedInspectorTools : MonoBehaviour
 {
-    public FlightUnlimitedInspectorTools() {}
     public bool displayTwoRows = true;
 }
 
@@ -14,7 +13,6 @@ public class FlightUnlimitedInspectorTools : MonoBehaviour
 [Serializable]
 public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
 {
-    public FlightUnlimitedPlaneSizeTools() {}
     [NonSerialized]
     public static FlightUnlimitedPlaneSizeTools com;
     public Bounds newBounds = new Bounds();

@@ -4,7 +4,6 @@ using UnityEngine;
 [Serializable]
 public class WaterMaterialOffset : MonoBehaviour
 {
-    public WaterMaterialOffset() {}
     public bool detachParentAtStart = true;
     private Material mat;
     public float xScroll = -0.01f;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 [Serializable]
 public class WaterReflectionUpdater : MonoBehaviour
 {
-    public WaterReflectionUpdater() {}
     private Material mat;
     public bool grabReflectionProbeTextureAsCubeMap = true;
     public Texture probeTexture;

@@ -62,7 +62,4 @@ public class WheelElement : MonoBehaviour
 	{
 		colliding = true;
 	}
-	public WheelElement()
-	{
-	}
 }

@@ -138,8 +138,4 @@ public class SampleSceneGUI : MonoBehaviour
 
         GUI.Label(new Rect(10, Screen.height - 30, 300, 25), GUI.tooltip);
     }
-
-    public virtual void Main()
-    {
-    }
 }

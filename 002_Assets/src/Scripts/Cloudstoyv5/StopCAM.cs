@@ -12,8 +12,4 @@ public class StopCAM : MonoBehaviour
 
     public bool myCheck;
     public Animation camAnim;
-
-    public virtual void Main()
-    {
-    }
 }

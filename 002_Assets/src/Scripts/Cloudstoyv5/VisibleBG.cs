@@ -37,8 +37,4 @@ public class VisibleBG : MonoBehaviour
         
         return _isTrue3;
     }
-
-    public virtual void Main()
-    {
-    }
 }

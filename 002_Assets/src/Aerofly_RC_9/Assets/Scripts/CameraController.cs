@@ -26,9 +26,6 @@ public class CameraController : MonoBehaviour
 		this.mobileZoomMultiplier = 7.5f;
 		this.desktopScrollMultiplier = 2.5f;
 	}
-	static CameraController()
-	{
-	}
 	public static void Crash()
 	{
 		Debug.Log("CameraController Crash()");
@@ -519,8 +516,5 @@ public class CameraController : MonoBehaviour
 			resetColor.a = 1f;
 			GUI.color = resetColor;
 		}
-	}
-	public virtual void Main()
-	{
 	}
 }

@@ -8,7 +8,4 @@ public class CameraGizmo : MonoBehaviour
 	{
 		Gizmos.DrawIcon(this.transform.position, "CameraEditorGizmo.psd", true);
 	}
-	public virtual void Main()
-	{
-	}
 }

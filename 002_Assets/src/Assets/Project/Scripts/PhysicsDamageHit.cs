@@ -20,5 +20,4 @@ public class PhysicsDamageHit : MonoBehaviour {
 				Destroy(this);
 			}
 	}
-	public virtual void Main(){}
 }

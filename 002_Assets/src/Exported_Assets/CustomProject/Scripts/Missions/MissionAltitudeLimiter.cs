@@ -43,8 +43,5 @@ public class MissionAltitudeLimiter:MonoBehaviour
 			if (stopMissionTimerActionsIfTriggered) MissionTimer.com.actionsDone=true;
 		}
 	}
-	
-	public virtual void Main () {
-	}
 
 }

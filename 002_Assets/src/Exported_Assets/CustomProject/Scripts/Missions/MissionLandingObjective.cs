@@ -279,8 +279,4 @@ public class MissionLandingObjective:MonoBehaviour
 		return false;
 	}
 
-
-	public virtual void Main () {
-	}
-
 }

@@ -195,8 +195,4 @@ public class MissionPlaneSetup:MonoBehaviour
 
 	}
 
-
-	public virtual void Main () {
-	}
-
 }

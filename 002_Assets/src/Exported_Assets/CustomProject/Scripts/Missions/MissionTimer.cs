@@ -110,9 +110,4 @@ public class MissionTimer:MonoBehaviour
 		}
 	}
 
-
-
-	public virtual void Main () {
-	}
-
 }

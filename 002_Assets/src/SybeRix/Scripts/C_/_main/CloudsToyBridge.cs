@@ -48,8 +48,4 @@ public class CloudsToyCloudsBridge : MonoBehaviour
 				ct.SecondColor = RenderSettings.ambientLight * 0.5f;
 		}
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

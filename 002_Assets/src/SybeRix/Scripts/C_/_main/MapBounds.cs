@@ -166,8 +166,4 @@ public class MapBounds : MonoBehaviour
 			}
 		}
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

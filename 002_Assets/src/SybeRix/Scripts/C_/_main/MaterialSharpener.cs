@@ -17,8 +17,4 @@ public class MaterialSharpener : MonoBehaviour
 			&& ((Renderer) GetComponent(typeof (Renderer))).material != null)
 			((Renderer) GetComponent(typeof (Renderer))).material.GetTexture("_MainTex").mipMapBias = newMipmapBias;
 	}
-	
-	public virtual void Main()
-	{
-	}
 }

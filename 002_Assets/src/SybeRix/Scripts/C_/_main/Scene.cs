@@ -7,16 +7,8 @@ public class Scene : MonoBehaviour
 	[NonSerialized]
 	public static Scene com;
 	
-	public Scene()
-	{
-	}
-	
 	public virtual void Awake()
 	{
 		com = this;
-	}
-	
-	public virtual void Main()
-	{
 	}
 }

@@ -24,8 +24,4 @@ public class SkyBoxRevolver : MonoBehaviour
 			skyboxMat.SetFloat("_Rotation", rot);
 		}
 	}
-	
-	public virtual void Main()
-	{
-	}
 }
