@@ -45,10 +45,9 @@ public class AfterBurnerSFX : MonoBehaviour
 				GetComponent<ParticleSystem>().startSpeed = idleSpeed + (speedIncrement * (PlaneBody.com.dynamics.throttle * 100));
 				if(engineFlameTransform != null)
 				{
-					float tempFloat = Mathf.Lerp(engineFlameTransform.localScale.z, Mathf.Clamp(PlaneBody.com.dynamics.throttle * 0.5f,0.333f,1),Time.deltaTime);
-					Vector3 tempVec = engineFlameTransform.localScale;
-					tempVec.z = tempFloat;
-					engineFlameTransform.localScale = tempVec;
+					Vector3 flameScale = engineFlameTransform.localScale;
+					flameScale.z = Mathf.Lerp(engineFlameTransform.localScale.z, Mathf.Clamp(PlaneBody.com.dynamics.throttle * 0.5f,0.333f,1),Time.deltaTime);
+					engineFlameTransform.localScale = flameScale;
 				}
 				
 				if(flare != null)
@@ -66,10 +65,9 @@ public class AfterBurnerSFX : MonoBehaviour
 		{
 			if(engineFlameTransform != null)
 			{
-				float tempFloat = Mathf.Lerp(engineFlameTransform.localScale.z,0,Time.deltaTime);
-				Vector3 tempVec = engineFlameTransform.localScale;
-				tempVec.z = tempFloat;
-				engineFlameTransform.localScale = tempVec;
+				Vector3 flameScale = engineFlameTransform.localScale;
+				flameScale.z = Mathf.Lerp(engineFlameTransform.localScale.z,0,Time.deltaTime);
+				engineFlameTransform.localScale = flameScale;
 			}
 			
 			if(GetComponent<ParticleSystem>() != null && GetComponent<ParticleSystem>().enableEmission == true)

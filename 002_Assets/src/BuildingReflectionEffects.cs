@@ -24,14 +24,13 @@ public class BuildingReflectionEffects : MonoBehaviour
         {
             Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("SETUP MESH RENDERERS: Found ", Extensions.get_length((System.Array) meshRends)));
             int i = 0;
-            Component[] tempArray = meshRends;
-            for (int tempEnd = ((System.Array)tempArray).Length; i < tempEnd; i++)
-                if ((MeshRenderer)tempArray[i]!=null &&((MeshRenderer)tempArray[i]).material!=null && ((MeshRenderer)tempArray[i]).material.mainTexture != null)
+            for (int tempEnd = ((System.Array)meshRends).Length; i < tempEnd; i++)
+                if ((MeshRenderer)meshRends[i]!=null &&((MeshRenderer)meshRends[i]).material!=null && ((MeshRenderer)meshRends[i]).material.mainTexture != null)
                     {
-                        ((MeshRenderer)tempArray[i]).material.shader = Shader.Find("Legacy Shaders/Reflective/Diffuse");
-                        ((MeshRenderer)tempArray[i]).material.SetTexture("_Cube", defaultReflectionMapToUse);
-                        ((MeshRenderer)tempArray[i]).material.SetColor("_ReflectColor", new Color(0.120f, 0.120f, 0.120f, 1.0f));
-                        listMatTemp.Add(((MeshRenderer)tempArray[i]).material);
+                        ((MeshRenderer)meshRends[i]).material.shader = Shader.Find("Legacy Shaders/Reflective/Diffuse");
+                        ((MeshRenderer)meshRends[i]).material.SetTexture("_Cube", defaultReflectionMapToUse);
+                        ((MeshRenderer)meshRends[i]).material.SetColor("_ReflectColor", new Color(0.120f, 0.120f, 0.120f, 1.0f));
+                        listMatTemp.Add(((MeshRenderer)meshRends[i]).material);
                     }
         }
         materials = listMatTemp.ToBuiltin(typeof(Material)) as Material[];
@@ -45,14 +44,13 @@ public class BuildingReflectionEffects : MonoBehaviour
             probeTexture = BakeReflectionProbe.com.probe.texture;
             probeUpdated = true;
         }
-        Material[] tempArray = materials;
         int j = 0;
-        for(int tempEnd = ((System.Array)tempArray).Length; j < tempEnd; j++)
-            if ((Material)tempArray[j]!=null)
+        for(int tempEnd = ((System.Array)materials).Length; j < tempEnd; j++)
+            if ((Material)materials[j]!=null)
             {
-                ((Material)tempArray[j]).color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);
+                ((Material)materials[j]).color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);
                 if (grabReflectionProbeTextureAsCubeMap && probeUpdated && (probeTexture != null))
-                    ((Material)tempArray[j]).SetTexture("_Cube", probeTexture);
+                    ((Material)materials[j]).SetTexture("_Cube", probeTexture);
             }
     }
 }

@@ -20,9 +20,8 @@ public class PlaneFlapsExtender : MonoBehaviour
 		transform.localPosition = originalPosition;
 		transform.Translate(-Vector3.forward * (pb.dynamics.flaps_angle * positionMultiplier));
 
-		float tempVecY = transform.localPosition.y + pb.dynamics.flaps_angle * verticalOffset;
-		Vector3 tempVec = transform.localPosition;
-		tempVec.y = tempVecY;
-		transform.localPosition = tempVec;
+		Vector3 flapsPosition = transform.localPosition;
+		flapsPosition.y = transform.localPosition.y + pb.dynamics.flaps_angle * verticalOffset;
+		transform.localPosition = flapsPosition;
 	}
 }

@@ -29,7 +29,6 @@ public class PropellerMotionSFX : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        bool targetValue = true;
         if ((PlaneBody.com != null) && (m != null))
         {
             if (PlaneBody.com.dynamics.lerpedThrottle < 0.1f)
@@ -51,7 +50,7 @@ public class PropellerMotionSFX : MonoBehaviour
                 m.color = color;
             }
         }
-        if ((PlaneBody.com != null) && (PlaneBody.com.engine.is_ok == targetValue) && (PlaneBody.com.dynamics.lerpedThrottle > 0.5f))
+        if ((PlaneBody.com != null) && PlaneBody.com.engine.is_ok && (PlaneBody.com.dynamics.lerpedThrottle > 0.5f))
         {
             if (renderer1 != null)
                 renderer1.enabled = true;

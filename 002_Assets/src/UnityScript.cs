@@ -33,7 +33,6 @@ public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
 
     public virtual void CalculateBoundsAndOffsets()
     {
-        bool targetValue = true;
         Vector3 localPos = transform.position;
         Quaternion localRot = transform.rotation;
         transform.position = Vector3.zero;
@@ -43,12 +42,11 @@ public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
             return;
         newBounds = new Bounds();
         {
-            Component[] tempArray = meshFilters;
             int j = 0;
-            for(int tempEnd = ((System.Array)tempArray).Length; j < tempEnd; j++)
-                if (((Renderer)tempArray[j]) != GetComponent<Renderer>() && gameObject.activeSelf == targetValue)
-                    if(((Renderer)tempArray[j]).gameObject.layer == 8 || ((Renderer)tempArray[j]).gameObject.layer == 13)
-                        newBounds.Encapsulate(((Renderer)tempArray[j]).bounds);
+            for(int tempEnd = ((System.Array)meshFilters).Length; j < tempEnd; j++)
+                if (((Renderer)meshFilters[j]) != GetComponent<Renderer>() && gameObject.activeSelf)
+                    if(((Renderer)meshFilters[j]).gameObject.layer == 8 || ((Renderer)meshFilters[j]).gameObject.layer == 13)
+                        newBounds.Encapsulate(((Renderer)meshFilters[j]).bounds);
         }
         boundsForwadPoint = (newBounds.center + new Vector3(0, 0, newBounds.extents.z));
         bottomCenter = (newBounds.center - new Vector3(0, newBounds.extents.y, 0.0f));

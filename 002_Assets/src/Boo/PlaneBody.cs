@@ -614,14 +614,13 @@ public class PlaneBody : MonoBehaviour
 	
     public virtual void FixedUpdate()
     {
-		bool b = true;
 		RunHelpers(false);
 		
 		if( engine.is_ok )
 		{
 			// Throttle Settings
 			if( !engine.ignitionOn ) dynamics.throttle = 0;
-			else if( engine.ignitionOn == b && dynamics.throttle < 0.001f) dynamics.throttle = 0.001f;
+			else if( engine.ignitionOn && dynamics.throttle < 0.001f) dynamics.throttle = 0.001f;
 			
 			if( !engine.useAccelerationRoutines ) {
 				// Engine force
@@ -630,7 +629,7 @@ public class PlaneBody : MonoBehaviour
 				engine.targetForce = engine.power * transform.forward * dynamics.throttle;
 				engine.accel = 1;  // Acceleration
 				if( GetComponent<Rigidbody>().velocity.magnitude > engine.targetForce.magnitude ) {
-					if( dynamics.planeIsLanded && InputGUI.com != null && InputGUI.com.isBraking == b ) engine.accel = engine.groundDecelerationWhenBraking;
+					if( dynamics.planeIsLanded && InputGUI.com != null && InputGUI.com.isBraking ) engine.accel = engine.groundDecelerationWhenBraking;
 					else if( dynamics.planeIsLanded && InputGUI.com != null && !InputGUI.com.isBraking ) engine.accel = engine.groundDeceleration;
 					else engine.accel = engine.deceleration;
 				} else {

@@ -17,12 +17,10 @@ public class UserGraphicsOptions : MonoBehaviour
 
     public virtual void SetAntialiasing() {
 
-        var isToggleOn = true;
-
         if(antialiasing != null) {
             PlayerPrefsBooleans.SetBool("USER_GRAPHICS_OPTIONS_ANTIALIASING",antialiasing.isOn);
 
-            if(PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_ANTIALIASING") == isToggleOn)
+            if(PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_ANTIALIASING"))
                 QualitySettings.antiAliasing = 4;
             else
                 QualitySettings.antiAliasing = 0;
@@ -31,19 +29,16 @@ public class UserGraphicsOptions : MonoBehaviour
 
     public virtual void SetDynamicShadows() {
 
-        var isToggleOn = true;
-
         if(dynamicShadows != null) {
             PlayerPrefsBooleans.SetBool("USER_GRAPHICS_OPTIONS_DYNAMICSHADOWS",dynamicShadows.isOn);
 
             var sceneLights = FindObjectsOfType(typeof(Light)) as Light[];
 
             int i = 0;
-            var arr = sceneLights;
-            for(int rnLgtforLight = arr.Length; i < rnLgtforLight; i++) {
-                var light = arr[i];
+            for(int lightCount = sceneLights.Length; i < lightCount; i++) {
+                var light = sceneLights[i];
                 if(light.type == LightType.Directional) {
-                    if(PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_DYNAMICSHADOWS") == isToggleOn)
+                    if(PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_DYNAMICSHADOWS"))
                         light.shadows = LightShadows.Soft;
                     else
                         light.shadows = LightShadows.None;

@@ -302,7 +302,6 @@ public class InputGUI : MonoBehaviour {
 	}
 	
 	public virtual void OnGUI () {
-		bool useRealtime = true;
 		deltaTime = Time.realtimeSinceStartup - lastTime;
 		lastTime = Time.realtimeSinceStartup;
 		
@@ -342,7 +341,7 @@ public class InputGUI : MonoBehaviour {
 				}
 			}
 			
-			if(firstCalibrationPanel.gameObject.activeSelf == useRealtime && CameraController.cc != null) {
+			if(firstCalibrationPanel.gameObject.activeSelf && CameraController.cc != null) {
 				// First calibration panel open
 				if(useHardMotionCamOnce == false) {
 					// Cache original setting and force the override
@@ -400,9 +399,7 @@ public class InputGUI : MonoBehaviour {
 	}
 	
 	public virtual void HideShowGameObjectBasedOnPanelSize ( RectTransform rt  ) {
-		bool useRealtime = true;
-		
-		if(rt.sizeDelta == Vector2.zero && rt.gameObject.activeSelf == useRealtime) {
+		if(rt.sizeDelta == Vector2.zero && rt.gameObject.activeSelf) {
 			rt.gameObject.SetActive(false);
 		} else if (rt.sizeDelta != Vector2.zero && rt.gameObject.activeSelf == false) {
 			rt.gameObject.SetActive(true);
@@ -433,11 +430,9 @@ public class InputGUI : MonoBehaviour {
 	}
 	
 	public virtual void ResumeAudio () {
-		bool active = true;
-		
 		if(pausedAudio != null && pausedAudio.Length > 0) {
 			foreach(PauseAudioClass thisPausedAudio in pausedAudio) {
-				if(thisPausedAudio != null && thisPausedAudio.audiosource != null && thisPausedAudio.wasPlaying == active) {
+				if(thisPausedAudio != null && thisPausedAudio.audiosource != null && thisPausedAudio.wasPlaying) {
 					thisPausedAudio.audiosource.volume = thisPausedAudio.originalVolume;
 					thisPausedAudio.audiosource.Play();
 				}
@@ -460,8 +455,7 @@ public class InputGUI : MonoBehaviour {
 	}
 	
 	public virtual void ClickedResume ( bool doFirstCalibration  ) {
-		bool active = true;
-		if(paused == active) {
+		if(paused) {
 			paused = false;
 			Time.timeScale = 1f;
 			
@@ -695,13 +689,12 @@ public class InputGUI : MonoBehaviour {
 	}
 	
 	public virtual void CalibrateAccelerometerNow () {
-		bool didUseAccelerometer = true;
 		if(pb != null) {
 			pb.input.accelerometerOffset = new Vector3(0,0,Input.acceleration.z);
 			Debug.Log("INPUT GUI - CALIBRATE ACCELEROMETER NOW: " + pb.input.accelerometerOffset);
 		}
 		
-		if(paused == didUseAccelerometer) {
+		if(paused) {
 			paused = false;
 			Time.timeScale = 1f;
 			

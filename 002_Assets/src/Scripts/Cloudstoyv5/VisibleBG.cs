@@ -15,14 +15,10 @@ public class VisibleBG : MonoBehaviour
 
     public virtual bool OnMouseDown()
     {
-        bool  _myCheck2 = true;
-        bool  _isTrue3;
-        
-        if (myCheck == _myCheck2)
+        if (myCheck)
         {
             BG.SetActive(false);
             myCheck = false;
-            _isTrue3 = myCheck;
         }
         else
         {
@@ -31,10 +27,8 @@ public class VisibleBG : MonoBehaviour
                 BG.SetActive(true);
                 myCheck = true;
             }
-            
-            _isTrue3 = myCheck;
         }
         
-        return _isTrue3;
+        return myCheck;
     }
 }

@@ -54,14 +54,12 @@ public class UniStormEffectMover : MonoBehaviour {
     //fix on the plane now
     public virtual void LateUpdate()
     {
-        var currentX = plane.position.x;
         var position = transform.position;
-        position.x = currentX;
+        position.x = plane.position.x;
         transform.position = position;
 
-        var currentZ = plane.position.z;
         position = transform.position;
-        position.z = currentZ;
+        position.z = plane.position.z;
         transform.position = position;
     }
 }

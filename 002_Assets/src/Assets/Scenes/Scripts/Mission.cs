@@ -61,13 +61,11 @@ public class Mission : MonoBehaviour
 	public virtual void OnDestroy ()
 	{
 		// BUGFIX : Secret was not allowing correct save of increased stars
-		bool prefHas = true;
-		
 		if (currentMissionKey != string.Empty)
 		{
 			int currentStarsInKey = 0;
 			
-			if (PlayerPrefs.HasKey(currentMissionKey) == prefHas) currentStarsInKey = PlayerPrefs.GetInt(currentMissionKey);
+			if (PlayerPrefs.HasKey(currentMissionKey)) currentStarsInKey = PlayerPrefs.GetInt(currentMissionKey);
 			
 			// update if any Key value is less
 			if (currentStarsInKey < 1 && com.UnlockStar1 == true && com.UnlockStar2 == false && com.UnlockStar3 == false)

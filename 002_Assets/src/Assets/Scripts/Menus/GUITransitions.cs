@@ -74,7 +74,6 @@ public class GUITransitions : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		localDeltaTime = Time.realtimeSinceStartup - localLastTime;
 		localLastTime = Time.realtimeSinceStartup;
 		if (InputGUI.paused || InputGUI.showingMap || Mission.physicsPaused)
@@ -99,7 +98,7 @@ public class GUITransitions : MonoBehaviour
 		else if (!(timer > 0f) && !(fade <= 0f) && !eventsPanel.activeSelf)
 		{
 			fade -= localDeltaTime * fadeSpeed;
-			if (eventsPanel.activeSelf == flag)
+			if (eventsPanel.activeSelf)
 			{
 				eventsPanel.SetActive(false);
 			}
@@ -123,10 +122,9 @@ public class GUITransitions : MonoBehaviour
 
 	public virtual void DoTransitions()
 	{
-		bool flag = true;
 		if (InputGUI.paused || !DialogUI.ended)
 		{
-			if (bottomPanel != null && bottomPanel.activeSelf == flag)
+			if (bottomPanel != null && bottomPanel.activeSelf)
 			{
 				bottomPanel.SetActive(false);
 			}

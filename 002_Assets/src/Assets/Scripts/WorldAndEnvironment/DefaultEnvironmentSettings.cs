@@ -13,7 +13,6 @@ public class DefaultEnvironmentSettings : MonoBehaviour
 
 	public virtual IEnumerator Start()
 	{
-		bool flag = true;
 		if (GameObject.Find("UniStormSystemEditor") != null && (UniStormWeatherSystem_C)GameObject.Find("UniStormSystemEditor").GetComponent(typeof(UniStormWeatherSystem_C)) != null)
 		{
 			UniStormWeatherSystemScript = (UniStormWeatherSystem_C)GameObject.Find("UniStormSystemEditor").GetComponent(typeof(UniStormWeatherSystem_C));
@@ -25,22 +24,22 @@ public class DefaultEnvironmentSettings : MonoBehaviour
 		if (UniStormWeatherSystemScript != null)
 		{
 			yield return 2;
-			if (PlayerPrefs.HasKey("CONDITIONS_TIME") == flag)
+			if (PlayerPrefs.HasKey("CONDITIONS_TIME"))
 			{
 				Debug.Log("Setting Default Time Of Day: " + PlayerPrefs.GetInt("CONDITIONS_TIME"));
 				SetHour(PlayerPrefs.GetInt("CONDITIONS_TIME"));
 			}
-			if (PlayerPrefs.HasKey("CONDITIONS_WEATHER") == flag)
+			if (PlayerPrefs.HasKey("CONDITIONS_WEATHER"))
 			{
 				Debug.Log("Setting Default Weather: " + PlayerPrefs.GetInt("CONDITIONS_WEATHER"));
 				SetWeather(PlayerPrefs.GetInt("CONDITIONS_WEATHER"));
 			}
-			if (PlayerPrefs.HasKey("CONDITIONS_CLOUDS") == flag)
+			if (PlayerPrefs.HasKey("CONDITIONS_CLOUDS"))
 			{
 				Debug.Log("Setting Default Cloud Coverage: " + PlayerPrefs.GetInt("CONDITIONS_CLOUDS"));
 				SetClouds(PlayerPrefs.GetInt("CONDITIONS_CLOUDS"));
 			}
-			if (PlayerPrefs.HasKey("USER_GRAPHICS_OPTIONS_FOG") == flag)
+			if (PlayerPrefs.HasKey("USER_GRAPHICS_OPTIONS_FOG"))
 			{
 				RenderSettings.fog = PlayerPrefsBooleans.GetBool("USER_GRAPHICS_OPTIONS_FOG");
 			}

@@ -76,9 +76,8 @@ public class MapBounds : MonoBehaviour
 	
 	public virtual void TrackPlane()
 	{
-		bool _true = true;
 		if (plane != null
-			&& trackBounds == _true)
+			&& trackBounds)
 		{
 			tPos = r.bounds.center;
 			tExtents = r.bounds.extents;
@@ -110,42 +109,29 @@ public class MapBounds : MonoBehaviour
 		Debug.Log(RuntimeServices.op_Addition("MAP BOUNDS: NAVIGATION ACTION -Triggered From: ", triggeredFrom.ToString()));
 		if (plane != null)
 		{
-			float _position;
 			if (action == MapBoundNavigation.WrapLeft)
 			{
-				_position = tPos.x - tExtents.x + 25;
-				Vector3 _position1 = plane.position;
-				Vector3 _temp1 = _position1;
-				float _temp2 = _temp1.x = _position;
-				Vector3 _position3;
-				plane.position = _position3 = _temp1;
+				Vector3 position = plane.position;
+				position.x = tPos.x - tExtents.x + 25;
+				plane.position = position;
 			}
 			else if (action == MapBoundNavigation.WrapRight)
 			{
-				_position = tPos.x + tExtents.x - 25;
-				Vector3 _position4 = plane.position;
-				Vector3 _temp3 = _position4;
-				float _temp4 = _temp3.x = _position;
-				Vector3 _position6;
-				plane.position = _position6 = _temp3;
+				Vector3 position = plane.position;
+				position.x = tPos.x + tExtents.x - 25;
+				plane.position = position;
 			}
 			else if (action == MapBoundNavigation.WrapBottom)
 			{
-				_position = tPos.z - tExtents.z + 25;
-				Vector3 _position7 = plane.position;
-				Vector3 _temp5 = _position7;
-				float _temp6 = _temp5.z = _position;
-				Vector3 _position9;
-				plane.position = _position9 = _temp5;
+				Vector3 position = plane.position;
+				position.z = tPos.z - tExtents.z + 25;
+				plane.position = position;
 			}
 			else if (action == MapBoundNavigation.WrapTop)
 			{
-				_position = tPos.z + tExtents.z - 25;
-				Vector3 _position10 = plane.position;
-				Vector3 _temp7 = _position10;
-				float _temp8 = _temp7.z = _position;
-				Vector3 _position12;
-				plane.position = _position12 = _temp7;
+				Vector3 position = plane.position;
+				position.z = tPos.z + tExtents.z - 25;
+				plane.position = position;
 			}
 			else if (action == MapBoundNavigation.LoadNewLevel)
 			{
@@ -156,12 +142,9 @@ public class MapBounds : MonoBehaviour
 			{
 				if (plane.position.y < minimumHeightPosition)
 				{
-					_position = minimumHeightPosition;
-					Vector3 _position13 = plane.position;
-					Vector3 _temp9 = _position13;
-					float _temp10 = _temp9.y = _position;
-					Vector3 _position15;
-					plane.position = _position15 = _temp9;
+					Vector3 position = plane.position;
+					position.y = minimumHeightPosition;
+					plane.position = position;
 				}
 			}
 		}
