@@ -19,12 +19,12 @@ public class BuildingReflectionEffects : MonoBehaviour
     {
         UnityScript.Lang.Array listMatTemp = new UnityScript.Lang.Array();
         listMatTemp.Clear();
-        Component[] meshRends = (gameObject.GetComponentsInChildren(typeof(MeshRenderer)) as Component[]);
-        if ((!ReferenceEquals(meshRends, null)) && (Extensions.get_length((System.Array) meshRends) > 0))
+        Component[] meshRends = gameObject.GetComponentsInChildren(typeof(MeshRenderer));
+        if ((!ReferenceEquals(meshRends, null)) && (Extensions.get_length(meshRends) > 0))
         {
-            Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("SETUP MESH RENDERERS: Found ", Extensions.get_length((System.Array) meshRends)));
+            Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("SETUP MESH RENDERERS: Found ", Extensions.get_length(meshRends)));
             int i = 0;
-            for (int tempEnd = ((System.Array)meshRends).Length; i < tempEnd; i++)
+            for (int tempEnd = meshRends.Length; i < tempEnd; i++)
                 if ((MeshRenderer)meshRends[i]!=null &&((MeshRenderer)meshRends[i]).material!=null && ((MeshRenderer)meshRends[i]).material.mainTexture != null)
                     {
                         ((MeshRenderer)meshRends[i]).material.shader = Shader.Find("Legacy Shaders/Reflective/Diffuse");
@@ -45,12 +45,12 @@ public class BuildingReflectionEffects : MonoBehaviour
             probeUpdated = true;
         }
         int j = 0;
-        for(int tempEnd = ((System.Array)materials).Length; j < tempEnd; j++)
-            if ((Material)materials[j]!=null)
+        for(int tempEnd = materials.Length; j < tempEnd; j++)
+            if (materials[j]!=null)
             {
-                ((Material)materials[j]).color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);
+                materials[j].color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);
                 if (grabReflectionProbeTextureAsCubeMap && probeUpdated && (probeTexture != null))
-                    ((Material)materials[j]).SetTexture("_Cube", probeTexture);
+                    materials[j].SetTexture("_Cube", probeTexture);
             }
     }
 }

@@ -12,12 +12,12 @@ public class IsPlaneInBoxCollider : MonoBehaviour
     public virtual void Start()
     {
         if (PlaneBody.com != null)
-            plane = ((Component)PlaneBody.com).transform;
-        if (((Component)this).GetComponent(typeof(Renderer)) != null)
-            ((Renderer)((Component)this).GetComponent(typeof(Renderer))).enabled = false;
-        ((Component)this).gameObject.layer = 27;
-        if (((Component)this).GetComponent(typeof(BoxCollider)) != null)
-            ((Collider)((Component)this).GetComponent(typeof(BoxCollider))).isTrigger = true;
+            plane = PlaneBody.com.transform;
+        if (GetComponent(typeof(Renderer)) != null)
+            ((Renderer)GetComponent(typeof(Renderer))).enabled = false;
+        gameObject.layer = 27;
+        if (GetComponent(typeof(BoxCollider)) != null)
+            ((Collider)GetComponent(typeof(BoxCollider))).isTrigger = true;
     }
 
     public virtual void OnTriggerEnter()
@@ -26,7 +26,7 @@ public class IsPlaneInBoxCollider : MonoBehaviour
         Debug
             .Log(
                 RuntimeServices
-                    .op_Addition("Collding in zone: ", ((Object)((Component)this).gameObject).name)
+                    .op_Addition("Collding in zone: ", gameObject.name)
             );
     }
 

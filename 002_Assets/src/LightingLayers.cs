@@ -13,7 +13,7 @@ public class LightingLayers : MonoBehaviour
         if (Application.isEditor && useStandaloneLayersInEditor && (gameObject.GetComponent(typeof(Light)) != null))
         {
             Light targetLight = (Light) gameObject.GetComponent(typeof(Light));
-            targetLight.cullingMask = (int) standaloneLayers;
+            targetLight.cullingMask = standaloneLayers;
         }
     }
 }

@@ -13,7 +13,7 @@ public class PropellerMotionSFX : MonoBehaviour
     {
         if ((renderer1 != null) && (renderer2 != null))
         {
-            m = (Material) UnityEngine.Object.Instantiate(renderer1.sharedMaterial);
+            m = UnityEngine.Object.Instantiate(renderer1.sharedMaterial);
             renderer1.material = m;
             renderer2.material = m;
         }

@@ -38,12 +38,12 @@ public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
         transform.position = Vector3.zero;
         transform.rotation = Quaternion.identity;
         Component[] meshFilters = gameObject.GetComponentsInChildren(typeof(Renderer));
-        if (Extensions.get_length((System.Array) meshFilters) == 0)
+        if (Extensions.get_length(meshFilters) == 0)
             return;
         newBounds = new Bounds();
         {
             int j = 0;
-            for(int tempEnd = ((System.Array)meshFilters).Length; j < tempEnd; j++)
+            for(int tempEnd = meshFilters.Length; j < tempEnd; j++)
                 if (((Renderer)meshFilters[j]) != GetComponent<Renderer>() && gameObject.activeSelf)
                     if(((Renderer)meshFilters[j]).gameObject.layer == 8 || ((Renderer)meshFilters[j]).gameObject.layer == 13)
                         newBounds.Encapsulate(((Renderer)meshFilters[j]).bounds);

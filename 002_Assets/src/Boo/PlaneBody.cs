@@ -167,11 +167,11 @@ public class PlaneBody : MonoBehaviour
 			if( landingGear.landingGearOnAtStart ) {
 				landingGear.landingGearOn = true;
 				landingGear.landingGearAnimation.Play(landingGear.wheelsOutClipName);
-				landingGear.landingGearAnimation[landingGear.wheelsOutClipName].time = (float)1;
+				landingGear.landingGearAnimation[landingGear.wheelsOutClipName].time = 1;
 			} else {
 				landingGear.landingGearOn = false;
 				landingGear.landingGearAnimation.Play(landingGear.wheelsInClipName);
-				landingGear.landingGearAnimation[landingGear.wheelsInClipName].time = (float)1;
+				landingGear.landingGearAnimation[landingGear.wheelsInClipName].time = 1;
 			}
 			landingGear.landingGearAnimation[landingGear.wheelsInClipName].speed = landingGear.animationSpeed;
 			landingGear.landingGearAnimation[landingGear.wheelsOutClipName].speed = landingGear.animationSpeed;

@@ -30,6 +30,6 @@ public class ScaleUIText : MonoBehaviour
     public virtual void UpdateFont()
     {
         currentFontSize = (int) (originalFontSize*(Screen.width/960f) - 1);
-        uiText.fontSize = (int) Mathf.Round(currentFontSize);
+        uiText.fontSize = currentFontSize;
     }
 }

@@ -251,7 +251,7 @@ public class InputGUI : MonoBehaviour {
 			pb.dynamics.wheell.drag = 2000000;
 			pb.dynamics.wheelr.drag = 2000000;
 			Debug.Log("Brakes are on At Start!");
-			brakeImage.sprite = (Sprite) buttonOnImage;
+			brakeImage.sprite = buttonOnImage;
 		}
 		
 		if(PlayerPrefs.HasKey("userInputSensitivity")) {
@@ -850,7 +850,7 @@ public class InputGUI : MonoBehaviour {
 			camTimeOut = rolloverTime;
 			
 			CameraController.changeMode = 1;
-			camImage.sprite = (Sprite) buttonOnImage;
+			camImage.sprite = buttonOnImage;
 			
 			StartCoroutine(CameraTimeOut(rolloverTime));
 			
@@ -862,7 +862,7 @@ public class InputGUI : MonoBehaviour {
 	public virtual IEnumerator CameraTimeOut ( float time  ) {
 		yield return new WaitForSeconds(time);
 		camTimeOut = 0;
-		camImage.sprite = (Sprite) buttonOffImage;
+		camImage.sprite = buttonOffImage;
 	}
 	
 	public virtual IEnumerator ShowCameraLabel () {
@@ -877,10 +877,10 @@ public class InputGUI : MonoBehaviour {
 			pb.landingGear.landingGearOn = !pb.landingGear.landingGearOn;
 			if (pb.landingGear.landingGearOn) {
 				Debug.Log("Landing Gear is ON!");
-				gearImage.sprite = (Sprite) buttonOnImage;
+				gearImage.sprite = buttonOnImage;
 			} else if (!pb.landingGear.landingGearOn) {
 				Debug.Log("Landing Gear is OFF!");
-				gearImage.sprite = (Sprite) buttonOffImage;
+				gearImage.sprite = buttonOffImage;
 			}
 		}
 	}
@@ -910,13 +910,13 @@ public class InputGUI : MonoBehaviour {
 					pb.dynamics.wheelr.angularDrag = pb.engine.brakeStrength;
 				}
 				Debug.Log("Brakes are on!");
-				brakeImage.sprite = (Sprite) buttonOnImage;
+				brakeImage.sprite = buttonOnImage;
 			} else if (isBraking == true) {
 				isBraking = false;
 				pb.dynamics.wheell.angularDrag = 0f;
 				pb.dynamics.wheelr.angularDrag = 0f;
 				Debug.Log("Brakes are off!");
-				brakeImage.sprite = (Sprite) buttonOffImage;
+				brakeImage.sprite = buttonOffImage;
 			}
 			
 			StartCoroutine(BrakeTimeOut(rolloverTime));
@@ -979,14 +979,14 @@ public class InputGUI : MonoBehaviour {
 			if(pb.engine.ignitionOn == false && pb.engine.is_ok == true) {
 				Debug.Log("Engine is ignited.");
 				pb.engine.ignitionOn = true;
-				engineImage.sprite = (Sprite) buttonOnImage;
+				engineImage.sprite = buttonOnImage;
 				
 				if(pb.soundEffects.ignite != null)
 					pb.soundEffects.ignite.aSource.Play();
 			} else {
 				Debug.Log("Engine is NOT ignited.");
 				pb.engine.ignitionOn = false;
-				engineImage.sprite = (Sprite) buttonOffImage;
+				engineImage.sprite = buttonOffImage;
 				
 				if(pb.engine.is_ok != true)
 					engineButton.interactable = false;

@@ -39,7 +39,7 @@ public class CameraController : MonoBehaviour
 	}
 	public virtual void Start()
 	{
-		this.touches.touchZone = new Rect((float)(Screen.width / 4), (float)(Screen.height / 4), (float)(Screen.width / 4 * 2), (float)(Screen.height / 4 * 2));
+		this.touches.touchZone = new Rect(Screen.width / 4, Screen.height / 4, Screen.width / 4 * 2, Screen.height / 4 * 2);
 		if (GameObject.Find("AIRPLANE") != null)
 		{
 			if ((PlaneBody)GameObject.Find("AIRPLANE").GetComponent(typeof(PlaneBody)) != null)
@@ -338,7 +338,7 @@ public class CameraController : MonoBehaviour
 			}
 		}
 		if (Application.isEditor)
-			this.touches.touchZone = new Rect((float)(Screen.width / 4), (float)(Screen.height / 4), (float)(Screen.width / 4 * 2), (float)(Screen.height / 4 * 2));
+			this.touches.touchZone = new Rect(Screen.width / 4, Screen.height / 4, Screen.width / 4 * 2, Screen.height / 4 * 2);
 		if (this.touches.touchZone.Contains(Input.GetTouch(0).position))
 			if (this.touches.hasTouched < 1)
 				this.touches.hasTouched = this.touches.hasTouched + Time.deltaTime;
@@ -507,7 +507,7 @@ public class CameraController : MonoBehaviour
 				this.overlay.countdown = 0;
 				this.overlay.isActive = false;
 			}
-			float mult = (float)this.overlay.countdown / (float)this.overlay.duration;
+			float mult = this.overlay.countdown / this.overlay.duration;
 			Color col2 = GUI.color;
 			col2.a = mult;
 			GUI.color = col2;
