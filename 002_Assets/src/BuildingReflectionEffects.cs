@@ -24,7 +24,7 @@ public class BuildingReflectionEffects : MonoBehaviour
         {
             Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("SETUP MESH RENDERERS: Found ", Extensions.get_length(meshRends)));
             int i = 0;
-            for (int tempEnd = meshRends.Length; i < tempEnd; i++)
+            for (int rendererCount = meshRends.Length; i < rendererCount; i++)
                 if ((MeshRenderer)meshRends[i]!=null &&((MeshRenderer)meshRends[i]).material!=null && ((MeshRenderer)meshRends[i]).material.mainTexture != null)
                     {
                         ((MeshRenderer)meshRends[i]).material.shader = Shader.Find("Legacy Shaders/Reflective/Diffuse");
@@ -45,7 +45,7 @@ public class BuildingReflectionEffects : MonoBehaviour
             probeUpdated = true;
         }
         int j = 0;
-        for(int tempEnd = materials.Length; j < tempEnd; j++)
+        for(int materialCount = materials.Length; j < materialCount; j++)
             if (materials[j]!=null)
             {
                 materials[j].color = new Color((RenderSettings.ambientLight.r * 0.666f), (RenderSettings.ambientLight.g * 0.666f), (RenderSettings.ambientLight.b * 0.666f), 1.0f);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class SplitRudderLower : MonoBehaviour
 {
 	Transform splitRudderLowerPivot;
-	float rudderAngle,dd3,angle;
+	float rudderAngle,rudderDelta,angle;
 	public Vector3 vectorAngle = new Vector3(1,0,0);
 	public bool invert;
 
@@ -25,9 +25,9 @@ public class SplitRudderLower : MonoBehaviour
 			if(invert)
 				rudderAngle *= -1;
 			
-			dd3 = rudderAngle - angle;
-			splitRudderLowerPivot.Rotate(vectorAngle,(dd3 * Mathf.Rad2Deg),Space.World);
-			angle += dd3;
+			rudderDelta = rudderAngle - angle;
+			splitRudderLowerPivot.Rotate(vectorAngle,(rudderDelta * Mathf.Rad2Deg),Space.World);
+			angle += rudderDelta;
 		}
 	}
 }

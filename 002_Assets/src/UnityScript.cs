@@ -37,16 +37,16 @@ public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
         Quaternion localRot = transform.rotation;
         transform.position = Vector3.zero;
         transform.rotation = Quaternion.identity;
-        Component[] meshFilters = gameObject.GetComponentsInChildren(typeof(Renderer));
-        if (Extensions.get_length(meshFilters) == 0)
+        Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
+        if (Extensions.get_length(renderers) == 0)
             return;
         newBounds = new Bounds();
         {
             int j = 0;
-            for(int tempEnd = meshFilters.Length; j < tempEnd; j++)
-                if (((Renderer)meshFilters[j]) != GetComponent<Renderer>() && gameObject.activeSelf)
-                    if(((Renderer)meshFilters[j]).gameObject.layer == 8 || ((Renderer)meshFilters[j]).gameObject.layer == 13)
-                        newBounds.Encapsulate(((Renderer)meshFilters[j]).bounds);
+            for(int rendererCount = renderers.Length; j < rendererCount; j++)
+                if (((Renderer)renderers[j]) != GetComponent<Renderer>() && gameObject.activeSelf)
+                    if(((Renderer)renderers[j]).gameObject.layer == 8 || ((Renderer)renderers[j]).gameObject.layer == 13)
+                        newBounds.Encapsulate(((Renderer)renderers[j]).bounds);
         }
         boundsForwadPoint = (newBounds.center + new Vector3(0, 0, newBounds.extents.z));
         bottomCenter = (newBounds.center - new Vector3(0, newBounds.extents.y, 0.0f));

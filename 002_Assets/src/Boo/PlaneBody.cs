@@ -26,21 +26,21 @@ public class PlaneBody : MonoBehaviour
 	public bool hasHitWater = false;
 
 	[NonSerialized]
-	public float dd;
+	public float aileronLeftDelta;
 	[NonSerialized]
-	public float dd1;
+	public float aileronRightDelta;
 	[NonSerialized]
-	public float dd2;
+	public float elevatorDelta;
 	[NonSerialized]
-	public float dd3;
+	public float rudderDelta;
 	[NonSerialized]
-	public float dd4;
+	public float flapsDelta;
 	[NonSerialized]
 	public WingElement wing;
 	[NonSerialized]
 	public WingElement wing1;
 	[NonSerialized]
-	public WingElement wing2;
+	public WingElement elevatorWing;
 	[NonSerialized]
 	public WingElement wing3;
 	
@@ -767,13 +767,13 @@ public class PlaneBody : MonoBehaviour
 		// Rotate flight controls meshes database
 		if( parts.aileronl_part )
 		{
-			dd = dynamics.aileron_angle - dynamics.aileronl_angle;
-			parts.aileronl_part.transform.Rotate(Vector3.right, dd * Mathf.Rad2Deg, Space.Self);
+			aileronLeftDelta = dynamics.aileron_angle - dynamics.aileronl_angle;
+			parts.aileronl_part.transform.Rotate(Vector3.right, aileronLeftDelta * Mathf.Rad2Deg, Space.Self);
 			
 			if( parts.aileronl_part2 )
-				parts.aileronl_part2.transform.Rotate(Vector3.right, dd * Mathf.Rad2Deg, Space.Self);
+				parts.aileronl_part2.transform.Rotate(Vector3.right, aileronLeftDelta * Mathf.Rad2Deg, Space.Self);
 				
-			dynamics.aileronl_angle += dd;
+			dynamics.aileronl_angle += aileronLeftDelta;
 		}
 		
 		// Change Angles For Rigidbody Forces
@@ -785,13 +785,13 @@ public class PlaneBody : MonoBehaviour
 
 		if( parts.aileronr_part )
 		{
-			dd1 = -dynamics.aileron_angle - dynamics.aileronr_angle;
-			parts.aileronr_part.transform.Rotate(Vector3.right, dd1 * Mathf.Rad2Deg, Space.Self);
+			aileronRightDelta = -dynamics.aileron_angle - dynamics.aileronr_angle;
+			parts.aileronr_part.transform.Rotate(Vector3.right, aileronRightDelta * Mathf.Rad2Deg, Space.Self);
 			
 			if( parts.aileronr_part2 )
-				parts.aileronr_part2.transform.Rotate(Vector3.right, dd1 * Mathf.Rad2Deg, Space.Self);
+				parts.aileronr_part2.transform.Rotate(Vector3.right, aileronRightDelta * Mathf.Rad2Deg, Space.Self);
 
-			dynamics.aileronr_angle += dd1;
+			dynamics.aileronr_angle += aileronRightDelta;
 		}
 		
 		// Change Angles For Rigidbody Forces
@@ -804,32 +804,32 @@ public class PlaneBody : MonoBehaviour
 		// Control Mesh
 		if( parts.elevator_part )
 		{
-			dd2 = engine.trim - dynamics.elevator_angle - dynamics.elevatorl_angle;
-			parts.elevator_part.transform.Rotate(Vector3.right, dd2 * Mathf.Rad2Deg, Space.Self);
+			elevatorDelta = engine.trim - dynamics.elevator_angle - dynamics.elevatorl_angle;
+			parts.elevator_part.transform.Rotate(Vector3.right, elevatorDelta * Mathf.Rad2Deg, Space.Self);
 			
 			if( parts.elevator_part2 )
-				parts.elevator_part2.transform.Rotate(Vector3.right, dd2 * Mathf.Rad2Deg, Space.Self);
+				parts.elevator_part2.transform.Rotate(Vector3.right, elevatorDelta * Mathf.Rad2Deg, Space.Self);
 			
-			dynamics.elevatorl_angle += dd2;
+			dynamics.elevatorl_angle += elevatorDelta;
 		}
 		
 		// Change Angles For Rigidbody Forces
 		if( dynamics.elevator_script )
 		{
-			wing2 = (WingElement)dynamics.elevator_script.GetComponent(typeof(WingElement));
-			wing2.al0 = dynamics.elevatorl_angle;
-			wing2.al0 = wing2.al0 * input.planeSensitivityY;
+			elevatorWing = (WingElement)dynamics.elevator_script.GetComponent(typeof(WingElement));
+			elevatorWing.al0 = dynamics.elevatorl_angle;
+			elevatorWing.al0 = elevatorWing.al0 * input.planeSensitivityY;
 		}
 		
 		if( parts.rudder_part )
 		{
-			dd3 = dynamics.rudder_angle - dynamics.rudderl_angle;
-			parts.rudder_part.transform.Rotate(Vector3.up, dd3 * Mathf.Rad2Deg, Space.Self);
+			rudderDelta = dynamics.rudder_angle - dynamics.rudderl_angle;
+			parts.rudder_part.transform.Rotate(Vector3.up, rudderDelta * Mathf.Rad2Deg, Space.Self);
 			
 			if( parts.rudder_part2 )
-				parts.rudder_part2.transform.Rotate(Vector3.up, dd3 * Mathf.Rad2Deg, Space.Self);
+				parts.rudder_part2.transform.Rotate(Vector3.up, rudderDelta * Mathf.Rad2Deg, Space.Self);
 			
-			dynamics.rudderl_angle += dd3;
+			dynamics.rudderl_angle += rudderDelta;
 		}
 		
 		// Change Angles For Rigidbody Forces
@@ -841,20 +841,20 @@ public class PlaneBody : MonoBehaviour
 		// Flaps
 		if( parts.flapl_part && parts.flapr_part )
 		{
-			dd4 = Mathf.Min( Time.deltaTime, Mathf.Max(-Time.deltaTime, (dynamics.flaps_angle - dynamics.flapsl_angle)) );
-			parts.flapl_part.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
-			parts.flapr_part.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
+			flapsDelta = Mathf.Min( Time.deltaTime, Mathf.Max(-Time.deltaTime, (dynamics.flaps_angle - dynamics.flapsl_angle)) );
+			parts.flapl_part.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
+			parts.flapr_part.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
 			
 			if( parts.flapl_part2 )
-				parts.flapl_part2.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
+				parts.flapl_part2.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
 			if( parts.flapr_part2 )
-				parts.flapr_part2.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
+				parts.flapr_part2.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
 			if( parts.flapl_part3 )
-				parts.flapl_part3.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
+				parts.flapl_part3.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
 			if( parts.flapr_part3 )
-				parts.flapr_part3.transform.Rotate(Vector3.right, dd4 * Mathf.Rad2Deg, Space.Self);
+				parts.flapr_part3.transform.Rotate(Vector3.right, flapsDelta * Mathf.Rad2Deg, Space.Self);
 			
-			dynamics.flapsl_angle += dd4;
+			dynamics.flapsl_angle += flapsDelta;
 		}
 		
 		if( engine.is_ok ) {

@@ -508,9 +508,9 @@ public class CameraController : MonoBehaviour
 				this.overlay.isActive = false;
 			}
 			float mult = this.overlay.countdown / this.overlay.duration;
-			Color col2 = GUI.color;
-			col2.a = mult;
-			GUI.color = col2;
+			Color overlayColor = GUI.color;
+			overlayColor.a = mult;
+			GUI.color = overlayColor;
 			GUI.DrawTexture(new Rect((Screen.width / 2) - (Screen.width / 2) / 2, (Screen.height / 2) - (Screen.height / 2) / 2, Screen.width / 2, Screen.height / 2), this.overlay.tex, ScaleMode.ScaleToFit, true, 0f);
 			Color resetColor = GUI.color;
 			resetColor.a = 1f;

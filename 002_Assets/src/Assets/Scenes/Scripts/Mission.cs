@@ -281,9 +281,9 @@ public class Mission : MonoBehaviour
 	
 	public virtual string DoTimer(float timer)
 	{
-		string textSeconds = "Timer: " + Mathf.Floor(timer / 60).ToString("00") + "m ";
-		string textMinutes = Mathf.Floor(timer % 60).ToString("00") + "s";
-		return textSeconds + textMinutes;
+		string textMinutes = "Timer: " + Mathf.Floor(timer / 60).ToString("00") + "m ";
+		string textSeconds = Mathf.Floor(timer % 60).ToString("00") + "s";
+		return textMinutes + textSeconds;
 	}
 
 	public virtual void SetTimerLocal(float val) { SetTimer(val); }

@@ -149,8 +149,8 @@ public class FlightUnlimitedLevelLoader : MonoBehaviour
 
           Debug.Log("FLIGHT UNLIMITED LEVEL LOADER: Changing Scene To 'Load Level'");
 
-          AsyncOperation async1 = SceneManager.LoadSceneAsync("Load Level");
-          yield return async1;
+          AsyncOperation asyncLoadLevel = SceneManager.LoadSceneAsync("Load Level");
+          yield return asyncLoadLevel;
 
           Debug.Log("FLIGHT UNLIMITED LEVEL LOADER: Unloading Assets and performing garbage collection ...");
           Resources.UnloadUnusedAssets();
@@ -161,8 +161,8 @@ public class FlightUnlimitedLevelLoader : MonoBehaviour
           stage = 1;
           stageDescription = "Loading " + loadLevelPath + "...";
 
-          AsyncOperation async2 = SceneManager.LoadSceneAsync(loadLevelPath);
-          yield return async2;
+          AsyncOperation asyncLoadLevelPath = SceneManager.LoadSceneAsync(loadLevelPath);
+          yield return asyncLoadLevelPath;
 
           stage = 2;
 
