@@ -7,7 +7,3 @@ public class CloudsToy : MonoBehaviour
 	public float TintStrength = 100;
 	public Color CloudColor = Color.white, MainColor = Color.white, SecondColor = Color.grey;
 }
-
-// The asset's namespaces, which the mission scripts and PlaneBody name in 'using' lines.
-namespace CloudsToyV5 { internal static class Namespace { } }
-namespace Cloudstoyv5 { internal static class Namespace { } }

@@ -2,7 +2,6 @@ using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
-using Cloudstoyv5;
 using UnityScript.Lang;
 using System.Collections;
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using CloudsToyV5;
-
 [System.Serializable]
 
 

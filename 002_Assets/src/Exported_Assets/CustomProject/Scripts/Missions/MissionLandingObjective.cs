@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using CloudsToyV5;
-
 using System;
  using Boo.Lang;
  using UnityScript.Lang;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using CloudsToyV5;
-
 using System;
  using Boo.Lang;
  using UnityScript.Lang;
