@@ -1,5 +1,5 @@
-// Replacement for Boo's runtime (Boo.Lang.Runtime.RuntimeServices), which the decompiled Boo/UnityScript
-// scripts call for '+' on mixed operands and for '=='.
+// Replacement for Boo's runtime (Boo.Lang.Runtime.RuntimeServices), which the scripts call
+// for '+' on mixed operands and for '=='.
 using System;
 using System.Globalization;
 

@@ -1,5 +1,5 @@
 // Replacement for Unity's old UnityScript runtime (UnityScript.Lang.Array and Extensions) that the
-// decompiled UnityScript files call.
+// scripts call.
 using System.Collections;
 
 namespace UnityScript.Lang
