@@ -46,7 +46,7 @@ public class AfterBurnerSFX : MonoBehaviour
 				if(engineFlameTransform != null)
 				{
 					Vector3 flameScale = engineFlameTransform.localScale;
-					flameScale.z = Mathf.Lerp(engineFlameTransform.localScale.z, Mathf.Clamp(PlaneBody.com.dynamics.throttle * 0.5f,0.333f,1),Time.deltaTime);
+					flameScale.z = Mathf.Lerp(flameScale.z, Mathf.Clamp(PlaneBody.com.dynamics.throttle * 0.5f,0.333f,1),Time.deltaTime);
 					engineFlameTransform.localScale = flameScale;
 				}
 				
@@ -66,7 +66,7 @@ public class AfterBurnerSFX : MonoBehaviour
 			if(engineFlameTransform != null)
 			{
 				Vector3 flameScale = engineFlameTransform.localScale;
-				flameScale.z = Mathf.Lerp(engineFlameTransform.localScale.z,0,Time.deltaTime);
+				flameScale.z = Mathf.Lerp(flameScale.z,0,Time.deltaTime);
 				engineFlameTransform.localScale = flameScale;
 			}
 			

@@ -21,7 +21,7 @@ public class PlaneFlapsExtender : MonoBehaviour
 		transform.Translate(-Vector3.forward * (pb.dynamics.flaps_angle * positionMultiplier));
 
 		Vector3 flapsPosition = transform.localPosition;
-		flapsPosition.y = transform.localPosition.y + pb.dynamics.flaps_angle * verticalOffset;
+		flapsPosition.y += pb.dynamics.flaps_angle * verticalOffset;
 		transform.localPosition = flapsPosition;
 	}
 }
