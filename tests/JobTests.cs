@@ -111,9 +111,12 @@ public class JobTests
 		pb.transform.position += Vector3.up * 6;
 		Play.Do("run 10");
 		Assert.False(pb.dynamics.planeIsLanded || pb.dynamics.anyWheelIsColliding);
+		for (int i = 0; i < 150 && !pb.dynamics.anyWheelIsColliding; i++) Play.Do("run 1");
+		int frames = 0;
+		for (; frames < 150 && !GameObject.Find("Wheel Smoke(Clone)"); frames++) Play.Do("run 1");
+		Assert.InRange(frames, 2, 27);
 		Play.Do("run 150");
 		Assert.True(pb.dynamics.anyWheelIsColliding);
-		Assert.NotNull(GameObject.Find("Wheel Smoke(Clone)"));
 		Quaternion wheel = GameObject.Find("Wheel L Mesh").transform.localRotation;
 		Play.Do("key N 2", "key Equals 20", "run 30");
 		Assert.True(pb.dynamics.wheell.angularVelocity.x != 0, "mph " + pb.metrics.mph + " landed " + pb.dynamics.planeIsLanded + " braking " + InputGUI.com.isBraking + " pos " + pb.transform.position);
@@ -134,6 +137,7 @@ public class JobTests
 		Assert.NotEqual(new Vector3(0.5f, 0.5f, 0.5f), pb.damage.fuselage.partTransform.GetComponent<MeshFilter>().mesh.vertices[7]);
 		Assert.Contains(pb.damage.damageMaterial, pb.damage.rightWing.partTransform.GetComponent<Renderer>().materials);
 		Assert.NotNull(GameObject.Find("Wing Hit Sparks(Clone)"));
+		Assert.True(pb.transform.InverseTransformPoint(GameObject.Find("Wing Hit Sparks SFX - Origin").transform.position).x > 0);
 		Play.NoErrors();
 	}
 
@@ -165,6 +169,11 @@ public class JobTests
 		Play.Do("key Escape 1", "send InputGUI _PauseTransitionMainMenuToSettings", "run 60", "send InputGUI _PauseTransitionSettingsToInputKeys", "run 60");
 		Play.Do("click Camera Zoom In Primary", "key Z 1", "send InputGUI ClickedResume False", "run 5", "key Z 20");
 		Assert.True(cc.cam.fieldOfView < 30);
+		for (int i = 0; i < 4; i++) Play.Do("key C 1", "run 10");
+		CameraController.Crash();
+		Play.Do("key C 1", "run 10", "tap 480 270 3");
+		Assert.Equal(CameraMode.Cockpit, cc.cameraMode);
+		Play.NoErrors();
 		Play.Start("LOAD_MISSION=" + Content.Mission);
 		Play.Do("click First Calibration OK", "run 60");
 		Play.Do("send Mission LockCameraLocal", "key C 1", "run 10");
@@ -246,6 +255,10 @@ public class JobTests
 		Vector3 start = GameObject.Find("Start LAKE").transform.position;
 		Assert.Equal(start.x + FlightUnlimitedPlaneSizeTools.com.offset.x, PlaneBody.com.transform.position.x, 2);
 		Assert.Equal(start.y + FlightUnlimitedPlaneSizeTools.com.offset.y + 0.01f, PlaneBody.com.transform.position.y, 1);
+		Transform bare = new GameObject("No Renderer").transform;
+		bare.position = start;
+		bare.gameObject.AddComponent<FlightUnlimitedPlaneSizeTools>();
+		Assert.Equal(start, bare.position);
 		Play.Do("send InputGUI ClickedBackToMainMenu", "run 300");
 		Assert.Equal("Main Menu", Host.loadedScene);
 		Assert.True(PlaneBody.com == null);
@@ -377,12 +390,16 @@ public class JobTests
 		var burner = Object.FindObjectOfType<AfterBurnerSFX>();
 		Assert.True(burner.GetComponent<ParticleSystem>().enableEmission && burner.flare.enabled);
 		Assert.True(Object.FindObjectOfType<PropellerMotionSFX>().renderer1.enabled);
+		Assert.Equal((pb.dynamics.lerpedThrottle - 0.1f) / 0.9f, Object.FindObjectOfType<PropellerMotionSFX>().renderer1.sharedMaterial.color.a, 2);
 		Assert.True(pb.lightsAndFlares.redNavLightL.enabled);
 		Assert.Equal(0.05f + (0.25f - 0.05f) * 0.005f * pb.dynamics.throttle * 100, Object.FindObjectOfType<OldAfterBurnerSFX>().GetComponent<ParticleSystem>().startSpeed, 4);
 		bool strobe = false;
 		for (int i = 0; i < 90; i++) { Play.Do("run 1"); strobe |= pb.lightsAndFlares.strobeFuseTopFlare.enabled; }
 		Assert.True(strobe);
 		Assert.NotEqual(0, pb.soundEffects.prop.aSource.panStereo + pb.soundEffects.prop.aSource.spatialBlend);
+		float volume = pb.soundEffects.prop.aSource.volume;
+		pb.ProcessFake3DAudio(pb.soundEffects.prop);
+		Assert.Equal(pb.soundEffects.prop.aSource.volume, volume, 4);
 		Vector3 flap = pb.parts.flapl_part.transform.localPosition;
 		Play.Do("key LeftBracket 40", "run 30");
 		Assert.NotEqual(flap, pb.parts.flapl_part.transform.localPosition);
@@ -392,7 +409,11 @@ public class JobTests
 		Play.Do("key C 1", "run 5", "key C 1", "run 5");
 		Assert.Equal(CameraMode.Cockpit, CameraController.cc.cameraMode);
 		Assert.False(burner.flare.enabled);
+		burner.destroyIfEnginesHaveFailed = false;
 		Play.Do("click Events Button", "click Failure 0", "run 70");
+		Assert.NotNull(Object.FindObjectOfType<AfterBurnerSFX>());
+		burner.destroyIfEnginesHaveFailed = true;
+		Play.Do("run 1");
 		Assert.Null(Object.FindObjectOfType<AfterBurnerSFX>());
 		Assert.DoesNotContain(Object.FindObjectsOfType(typeof(LensFlare)), f => f.name.Contains("Afterburner"));
 		Assert.Null(Object.FindObjectOfType<PropellerMotionSFX>());

@@ -245,6 +245,8 @@ public class RuleTests
 		Vector3 slow = new Vector3(0, -2, 10), steep = new Vector3(0, -6, 8), steeper = new Vector3(0, -8, 6);
 		Assert.True(WingPush(slow, w => w.high_aoa = false).y > 0);
 		Assert.Equal(WingPush(steep, w => w.high_aoa = false).magnitude, WingPush(steeper, w => w.high_aoa = false).magnitude, 3);
+		Assert.Equal(WingPush(new Vector3(0, 0, 10), w => { w.high_aoa = false; w.al0 = 0.1f; }).magnitude,
+			WingPush(new Vector3(0, -10 * Mathf.Sin(0.1f), 10 * Mathf.Cos(0.1f)), w => { w.high_aoa = false; w.al0 = 0; }).magnitude, 3);
 		Assert.True(WingPush(slow, w => w.high_aoa = true).y > 0);
 		Assert.NotEqual(WingPush(steep, w => w.high_aoa = true).magnitude, WingPush(steeper, w => w.high_aoa = true).magnitude, 3);
 		System.Action<WingElement> flatFoil = w =>
@@ -324,9 +326,13 @@ public class RuleTests
 		Assert.Equal(0.4f, InputGUI.com.inputSensitivityButton.value);
 		Assert.True(InputGUI.com.userInputInvertYAxis && InputGUI.com.inputInvertYAxisButton.isOn);
 		Assert.False(RenderSettings.fog);
+		Play.Do("key D 20");
+		float loaded = cInput.GetAxis("Aileron");
+		Play.Do("run 30", "send InputGUI SetInputSensitivity", "key D 20");
+		Assert.Equal(loaded, cInput.GetAxis("Aileron"), 4);
 		Play.Do("key N 2", "key B 2", "key Equals 45", "run 150");
 		Host.Press(KeyCode.W);
-		Play.Do("run 5");
+		Play.Do("run 10");
 		Assert.True(pb.dynamics.elevator_angle > 0);
 		Play.Fly();
 		Assert.False(InputGUI.com.userInputInvertYAxis);

@@ -76,7 +76,7 @@ public class AfterBurnerSFX : MonoBehaviour
 				flare.enabled = false;
 			
 		}
-		else if( PlaneBody.com != null && PlaneBody.com.engine.is_ok == false)
+		else if( PlaneBody.com != null && PlaneBody.com.engine.is_ok == false && destroyIfEnginesHaveFailed)
 		{
 			if(engineFlameTransform != null)
 				Destroy(engineFlameTransform.gameObject);

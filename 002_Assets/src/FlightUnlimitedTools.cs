@@ -39,7 +39,11 @@ public class FlightUnlimitedPlaneSizeTools : MonoBehaviour
         transform.rotation = Quaternion.identity;
         Component[] renderers = gameObject.GetComponentsInChildren(typeof(Renderer));
         if (Extensions.get_length(renderers) == 0)
+        {
+            transform.position = localPos;
+            transform.rotation = localRot;
             return;
+        }
         newBounds = new Bounds();
         {
             int j = 0;

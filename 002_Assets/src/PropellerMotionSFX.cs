@@ -40,7 +40,7 @@ public class PropellerMotionSFX : MonoBehaviour
             else if ((PlaneBody.com.dynamics.lerpedThrottle > 0.1f) && (PlaneBody.com.dynamics.lerpedThrottle < 1))
             {
                 Color color = m.color;
-                color.a = ((PlaneBody.com.dynamics.lerpedThrottle - 0.1f) * 0.900f);
+                color.a = ((PlaneBody.com.dynamics.lerpedThrottle - 0.1f) / 0.900f);
                 m.color = color;
             }
             else if (PlaneBody.com.dynamics.lerpedThrottle >= 1)

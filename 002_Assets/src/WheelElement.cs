@@ -45,7 +45,8 @@ public class WheelElement : MonoBehaviour
 	public virtual IEnumerator DoParticleEffects()
 	{
 		stopParticles = true;
-		yield return particleDelay;
+		for(int frame = 0; frame < particleDelay; frame++)
+			yield return null;
 		GameObject smoke = Instantiate(smokePrefab,transform.position,Quaternion.identity) as GameObject;
 		smoke.transform.parent = transform;
 		smoke.transform.localScale = Vector3.one;

@@ -147,7 +147,7 @@ public class WingElement : MonoBehaviour
 			else {
 
 				alfa = Mathf.Min(alm, Mathf.Max(-alm,alfa));
-				cl =  cla * ( alfa + al0 );
+				cl =  cla * alfa;
 				cd = cd0 + cdi*cl*cl;
 			}
 

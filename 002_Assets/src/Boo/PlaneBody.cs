@@ -202,10 +202,12 @@ public class PlaneBody : MonoBehaviour
 	}
 	
 	public virtual IEnumerator AudioFadeIn( AudioSource a, float maxVol ) {
+		float fadeVolume = 0;
 		a.volume = 0;
 		yield return null;
-		while( a.volume < maxVol ) {
-			a.volume += Time.deltaTime / 2;
+		while( fadeVolume < maxVol ) {
+			fadeVolume += Time.deltaTime / 2;
+			a.volume = fadeVolume;
 			yield return null;
 		}
 		a.volume = maxVol;
@@ -514,14 +516,14 @@ public class PlaneBody : MonoBehaviour
 				((WingElement)dynamics.aileronl_script.GetComponent(typeof(WingElement))).enabled = false;
 				dynamics.aileronl_script.SetActive(false);
 				if( showVisualDamage ) {
-              	    DoWingParticleEffects();
+              	    DoWingParticleEffects( dynamics.aileronl_script );
                     soundEffects.bang.aSource.Play();
                 }
 			} else if( p == damage.rightWing && dynamics.aileronr_script != null && dynamics.aileronr_script.GetComponent(typeof(WingElement)) != null && ((WingElement)dynamics.aileronr_script.GetComponent(typeof(WingElement))).enabled ) {
 				((WingElement)dynamics.aileronr_script.GetComponent(typeof(WingElement))).enabled = false;
 				dynamics.aileronr_script.SetActive(false);
 				if( showVisualDamage ) {
-                    DoWingParticleEffects();
+                    DoWingParticleEffects( dynamics.aileronr_script );
                     soundEffects.bang.aSource.Play();
                 }
 			} else if(  showVisualDamage && p == damage.fuselage && !p.isDamaged ) {
@@ -563,12 +565,12 @@ public class PlaneBody : MonoBehaviour
 		}
 	}
 	
-    public virtual void DoWingParticleEffects()
+    public virtual void DoWingParticleEffects( GameObject aileron )
     {
         // Put wing particle effects spark place object at wing location
 		if( damage.particles.wingHitSparks != null ) {
 			GameObject sfxWHP = new GameObject("Wing Hit Sparks SFX - Origin");
-			sfxWHP.transform.position = dynamics.aileronl_script.transform.position + new Vector3( dynamics.aileronl_script.transform.localScale.x * 0.5f, 0, 0 );
+			sfxWHP.transform.position = aileron.transform.position + new Vector3( aileron.transform.localScale.x * 0.5f, 0, 0 );
 			sfxWHP.transform.parent = transform;
 			sfxWHP.transform.rotation = transform.rotation;
 			var goParticleWing = Instantiate( damage.particles.wingHitSparks, sfxWHP.transform.position, sfxWHP.transform.rotation ) as GameObject;
@@ -1050,7 +1052,7 @@ public class PlaneBody : MonoBehaviour
 		// Flaps
 		if( dynamics.flaps_angle != dynamics.flaps_angle_OnScrollbar ) {
 			dynamics.flaps_angle = Mathf.MoveTowards( dynamics.flaps_angle, dynamics.flaps_angle_OnScrollbar, Time.deltaTime * 0.25f );
-			soundEffects.motor.aSource.Play();
+			if( !soundEffects.motor.aSource.isPlaying ) soundEffects.motor.aSource.Play();
 		} else if( dynamics.flaps_angle == dynamics.flaps_angle_OnScrollbar && soundEffects.motor.aSource.isPlaying ) soundEffects.motor.aSource.Stop();
 		
 		if( cInput.GetButton("Flaps Up") ) InputGUI.com.MoveFlapsUpViaKeys();

@@ -259,8 +259,8 @@ public class InputGUI : MonoBehaviour {
 			if(inputSensitivityButton != null)
 				inputSensitivityButton.value = userInputSensitivity;
 			
-			cInput.SetAxisSensitivity("Aileron", 0.25f + userInputSensitivity);
-			cInput.SetAxisSensitivity("Elevator", 0.25f + userInputSensitivity);
+			cInput.SetAxisSensitivity("Aileron", 0.1f + userInputSensitivity);
+			cInput.SetAxisSensitivity("Elevator", 0.1f + userInputSensitivity);
 		}
 		
 		if(PlayerPrefs.HasKey("userInputInvertYAxis")) {

@@ -99,7 +99,8 @@ public class CameraController : MonoBehaviour
 					else if (this.cameraMode == CameraMode.Manual)
 					{
 						this.cameraMode = CameraMode.Cockpit;
-						this.targets.cockpit.forward = this.targets.target.forward;
+						if (this.targets.target != null)
+							this.targets.cockpit.forward = this.targets.target.forward;
 						if (this.targets.cockpit.localEulerAngles.x > 30 && this.targets.cockpit.localEulerAngles.x < 180)
 						{
 							Vector3 clampedAngles = this.targets.cockpit.localEulerAngles;
@@ -314,7 +315,8 @@ public class CameraController : MonoBehaviour
 								{
 									Debug.Log("Double Tap Cockpit");
 									Debug.Log(touches[i].position);
-									this.targets.cockpit.forward = this.targets.target.forward;
+									if (this.targets.target != null)
+										this.targets.cockpit.forward = this.targets.target.forward;
 									if (this.targets.cockpit.localEulerAngles.x > 30 && this.targets.cockpit.localEulerAngles.x < 180)
 									{
 										Vector3 clampedAngles = this.targets.cockpit.localEulerAngles;
